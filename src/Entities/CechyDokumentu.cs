@@ -1,0 +1,23 @@
+using PrilaDex.FK.Api.BusinessLayer.Enums;
+using PrilaDex.FK.Api.Interfaces;
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.Data.Entity.Spatial;
+
+
+namespace PrilaDex.FK.Api.DAL.Entities
+{
+    /// <summary>
+    /// Document feature value. Only Ojciec is marked [Key], so EF treats it alone as the identity
+    /// even though RokId, Rodzaj and Typ are present.
+    /// </summary>
+    public class CechyDokumentu
+    {
+        public Int16 RokId { get; set; }
+        public byte Rodzaj { get; set; }
+        public Int32 Typ { get; set; }
+        [Key]
+        public Int32 Ojciec { get; set; }
+        public Int32 Wartosc { get; set; }
+    }
+}

@@ -1,0 +1,82 @@
+using PrilaDex.App.Interfaces.Transactions;
+using System.Data.Entity;
+using System.Data.SqlClient;
+using System.Transactions;
+using System;
+using System.Collections.Generic;
+using PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal;
+namespace PrilaDex.FK.Api.DAL.Transactions
+{
+    public class AdoDbContextWrapper:IDbTransactionFactory
+    {
+        public ITransactionScope BeginTransaction()
+        {
+            return new AdoTransactionScope();
+        }
+
+        public ITransactionScope BeginTransaction(bool isSynchronizationThread)
+        {
+
+            return new AdoTransactionScope();
+        }
+
+        public ITransactionScope BeginTransaction(System.Collections.Generic.IList<ILockBase> lockList)
+        {
+            // The scope is opened before the locks are taken, so each lock runs inside the
+            // transaction; an exception from a lock escapes before the scope is returned to the
+            // caller.
+            ITransactionScope transactionScope = new AdoTransactionScope();
+            foreach (ILockBase lockItem in lockList)
+            {
+                lockItem.LockBase();
+            }
+            return transactionScope;
+        }
+
+        public class AdoTransactionScope : ITransactionScope
+        {
+            private bool disposed = false;
+            private System.Transactions.TransactionScope dbContextTransaction;
+
+            ~AdoTransactionScope()
+            {
+                this.Dispose(false);
+            }
+            public void Commit()
+            {
+                dbContextTransaction.Complete();
+            }
+
+            public AdoTransactionScope()
+            {
+                // Required joins an ambient transaction if one exists, so nested business scopes
+                // share one outcome; an inner scope that never calls Commit makes the whole outer
+                // transaction abort.
+                dbContextTransaction = new TransactionScope(TransactionScopeOption.Required);
+            }
+
+            public void Dispose()
+            {
+                this.Dispose(true);
+
+                GC.SuppressFinalize(this);
+            }
+
+            protected virtual void Dispose(bool disposing)
+            {
+                // Repeated Dispose calls do nothing.
+                if (disposed) return;
+                // From the finalizer the TransactionScope is left alone, since it must be disposed
+                // on the thread that created it.
+                if (disposing)
+                {
+
+                    dbContextTransaction.Dispose();
+                }
+
+                disposed = true;
+            }
+        }
+    }
+
+}
