@@ -3,6 +3,7 @@ using PrilaDex.FK.Api.DAL.Entities;
 
 using System.Data.Entity;
 using PrilaDex.Common.SQL.DAL;
+using Mappings = PrilaDex.FK.Api.DAL.Mappings;
 
 namespace PrilaDex.FK.Api.Dal
 {

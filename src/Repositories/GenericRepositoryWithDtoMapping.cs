@@ -1,7 +1,6 @@
 using AutoMapper;
 using AutoMapper.QueryableExtensions;
 using PrilaDex.FK.Api.Interfaces.Repositories;
-using PrilaDex.Forte.Common.DAL;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,0 +1,19 @@
+using System;
+
+namespace PrilaDex.FK.Api.BusinessLayer.Entities
+{
+    /// <summary>
+    /// Exchange rate of a currency on a date (FK.CurrencyRates).
+    /// </summary>
+    public class CurrencyRate
+    {
+        public int Id { get; set; }
+        public DateTime Date { get; set; }
+        public string Currency { get; set; }
+        public string TableName { get; set; }
+        public decimal BuyingRate { get; set; }
+        public decimal SellingRate { get; set; }
+        public decimal AverageRate { get; set; }
+        public string Remarks { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace PrilaDex.FK.Api.BusinessLayer.Entities
+{
+    /// <summary>
+    /// Limit of distance sales to an EU country (FK.EUExportLimitsView).
+    /// </summary>
+    public class EUExportLimit
+    {
+        public int Id { get; set; }
+        public int CountryId { get; set; }
+    }
+}

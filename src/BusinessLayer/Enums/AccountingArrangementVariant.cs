@@ -1,0 +1,7 @@
+namespace PrilaDex.FK.Api.BusinessLayer.Enums
+{
+    public enum AccountingArrangementVariant
+    {
+
+    }
+}

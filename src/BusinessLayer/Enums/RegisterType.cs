@@ -1,0 +1,9 @@
+namespace PrilaDex.FK.Api.BusinessLayer.Enums
+{
+    public enum RegisterType
+    {
+        None,
+        Purchase,
+        Sale
+    }
+}

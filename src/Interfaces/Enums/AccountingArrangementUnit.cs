@@ -1,0 +1,7 @@
+namespace PrilaDex.FK.Api.Interfaces.Enums
+{
+    public enum AccountingArrangementUnit
+    {
+
+    }
+}
