@@ -1,20 +1,9 @@
 // Stand-in for the maker's shared framework (PrilaDex.App.Interfaces.Transactions): the
 // transaction contracts that the DAL implements.
-using System;
 using System.Collections.Generic;
 
 namespace PrilaDex.App.Interfaces.Transactions
 {
-    public interface ITransactionScope : IDisposable
-    {
-        void Commit();
-    }
-
-    public interface ILockBase
-    {
-        void LockBase();
-    }
-
     public interface IDbTransactionFactory
     {
         ITransactionScope BeginTransaction();
