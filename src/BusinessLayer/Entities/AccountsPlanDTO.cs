@@ -32,5 +32,6 @@ namespace PrilaDex.FK.Api.BusinessLayer.Entities
         public short rvat { get; set; }
         public short listek { get; set; }
         public Guid guid { get; set; }
+        public short rokId { get; set; }
     }
 }
