@@ -2,7 +2,6 @@ using AutoMapper;
 using AutoMapper.QueryableExtensions;
 using PrilaDex.FK.Api.BusinessLayer.DTO;
 using PrilaDex.FK.Api.DAL.Entities;
-using PrilaDex.FK.Api.DAL.Extensions;
 using PrilaDex.FK.Api.Interfaces.Factories;
 using PrilaDex.FK.Api.Interfaces.Repositories;
 using System;

@@ -15,5 +15,12 @@ namespace PrilaDex.FK.Api.BusinessLayer.Entities
         public decimal SellingRate { get; set; }
         public decimal AverageRate { get; set; }
         public string Remarks { get; set; }
+        public bool IsUsed { get; set; }
+
+        /// <summary>Rate of the NBP table A (its table number reads like "001/A/NBP/2024").</summary>
+        public bool IsNBPACurrencyRate => TableName != null && TableName.Contains("/A/");
+
+        /// <summary>Rate of the NBP table B.</summary>
+        public bool IsNBPBCurrencyRate => TableName != null && TableName.Contains("/B/");
     }
 }

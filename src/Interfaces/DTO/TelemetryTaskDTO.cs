@@ -11,7 +11,7 @@ namespace PrilaDex.FK.Api.Interfaces.DTO
         public string TaskName { get; set; }
         public string TelemetryTrackName { get; set; }
         public int ExecutionIntervalDays { get; set; }
-        public int TaskType { get; set; }
+        public string TaskType { get; set; }
         public string TaskData { get; set; }
         public DateTime? ExecutionDate { get; set; }
         public int ExecutionCount { get; set; }
