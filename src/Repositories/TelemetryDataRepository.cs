@@ -134,7 +134,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
             period = new Dictionary<string, string>
             {
-                {"Period", $"{maxDate:MM.yyyy} - {minDate:MM.yyyy}"}
+                {"Period", $"{minDate:MM.yyyy} - {maxDate:MM.yyyy}"}
             };
 
             return new DocumentTransactionKindCountDTO(period, counts);
