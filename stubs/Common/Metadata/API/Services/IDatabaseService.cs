@@ -7,5 +7,8 @@ namespace PrilaDex.Common.Metadata.API.Services
     public interface IDatabaseService
     {
         IEnumerable<T> SqlQuery<T>(string sql, params object[] parameters);
+        IEnumerable<T> SqlQuery1<T>(string sql, params object[] parameters);
+
+        int ExecuteSqlCommand(string sql, params object[] parameters);
     }
 }
