@@ -72,7 +72,7 @@ namespace PrilaDex.FK.Api.DAL.Services.Cloud
             var zapisy = doc.Dokument.Zapisy ?? new List<Zapis>();
             var rejestry = doc.Dokument.Rejestry ?? new List<RejestrVat>();
 
-            int yearId=_dateProvider.GetCurrentYearId();
+            short yearId=_dateProvider.GetCurrentYearId();
 
             // Definitions are read for the current year, not the document's year; when no shortcut
             // matches, the full name falls back to the shortcut itself.
@@ -142,10 +142,10 @@ namespace PrilaDex.FK.Api.DAL.Services.Cloud
                                 IsParallel = g.Key.ZapisRownolegly > 0,
                                 Description = debit?.Opis ?? credit?.Opis ?? "",
                                 DebitAccount = debit?.Konto ?? "",
-                                DebitAmount = isDebitForeign ? debit?.Kwota ?? 0 : debit?.KwotaWal ?? 0,
+                                DebitAmount = isDebitForeign ? debit?.KwotaWal ?? 0 : debit?.Kwota ?? 0,
                                 DebitCurrency = !isDebitForeign ? (!isCreditForeign ? "PLN" : credit?.Waluta) : debit?.Waluta,
                                 CreditAccount = credit?.Konto ?? "",
-                                CreditAmount = isCreditForeign ? credit?.Kwota ?? 0 : credit?.KwotaWal ?? 0,
+                                CreditAmount = isCreditForeign ? credit?.KwotaWal ?? 0 : credit?.Kwota ?? 0,
                                 CreditCurrency = !isCreditForeign ? (!isDebitForeign ? "PLN" : debit?.Waluta) : credit?.Waluta,
                             };
                         })

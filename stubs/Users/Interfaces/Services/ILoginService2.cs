@@ -1,0 +1,17 @@
+// Stand-in for the maker's shared framework (PrilaDex.Users.Interfaces.Services): the host's
+// sign-in service that gives the logged-on user, the session token and the log-off.
+using System.ComponentModel;
+
+namespace PrilaDex.Users.Interfaces.Services
+{
+    public interface ILoginService2
+    {
+        IUser CurrentUser { get; }
+
+        event CancelEventHandler UserLoggingOff;
+
+        bool IsUserLoggedOn();
+
+        string GetUserToken();
+    }
+}
