@@ -1,3 +1,5 @@
+using System;
+
 namespace PrilaDex.FK.Api.Interfaces
 {
     /// <summary>
@@ -6,5 +8,7 @@ namespace PrilaDex.FK.Api.Interfaces
     public interface IDateProvider
     {
         short GetCurrentYearId();
+
+        DateTime GetCurrentPostingDate();
     }
 }

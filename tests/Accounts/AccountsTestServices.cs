@@ -63,6 +63,8 @@ namespace PrilaDex.FK.Api.DAL.Tests.Accounts
     {
         public short GetCurrentYearId() => 7;
 
+        public System.DateTime GetCurrentPostingDate() => new System.DateTime(2024, 1, 1);
+
         public string ModuleCode => "FK";
 
         public string ApplicationExeFolder { get; set; }

@@ -19,6 +19,8 @@ namespace PrilaDex.FK.Api.DAL.Tests.Dictionaries
             public event EventHandler UserLoggedOn;
             public event EventHandler UserLoggedOff;
 
+            public IUser CurrentUser => null;
+
             public bool IsUserLoggedOn()
             {
                 return LoggedOn;

@@ -11,7 +11,7 @@ namespace PrilaDex.Forte.Dictionaries.DAL
     {
         static DictionariesDbContext()
         {
-            Database.SetInitializer<DictionariesDbContext>(null);
+            System.Data.Entity.Database.SetInitializer<DictionariesDbContext>(null);
         }
 
         protected override void OnModelCreating(DbModelBuilder modelBuilder)

@@ -11,5 +11,7 @@ namespace PrilaDex.Users.Interfaces.Services
         event EventHandler UserLoggedOff;
 
         bool IsUserLoggedOn();
+
+        IUser CurrentUser { get; }
     }
 }
