@@ -5,7 +5,7 @@ using PrilaDex.FK.Api.Interfaces.Repositories;
 using PrilaDex.FK.Api.Interfaces.Tools;
 using PrilaDex.JPK.ApplicationLayer.Domain;
 using PrilaDex.JPK.ApplicationLayer.Interface;
-using Symfonia.Common.Defs;
+using Lorvomex.Common.Defs;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;

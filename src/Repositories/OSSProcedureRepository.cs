@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Linq;
-using System.Runtime.Remoting.Contexts;
 using System.Text;
 using PrilaDex.Common.Business.Interfaces.Attachments;
 using PrilaDex.Common.Business.Interfaces.Attachments.DTO;
@@ -29,7 +28,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
         public IEnumerable<string> ReadCurrenciesInQuarterlyPeriod(int quarter, int year)
         {
-            return databaseService.SqlQuery<string>("[FK].[GetOSSCurrencies] @quarter, @year",
+            return databaseService.SqlQuery1<string>("[FK].[GetOSSCurrencies] @quarter, @year",
                 new[] { new SqlParameter("@quarter", quarter), new SqlParameter("@year", year) });
         }
 

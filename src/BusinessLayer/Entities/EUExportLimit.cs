@@ -7,5 +7,8 @@ namespace PrilaDex.FK.Api.BusinessLayer.Entities
     {
         public int Id { get; set; }
         public int CountryId { get; set; }
+        public int Year { get; set; }
+        public decimal? ActualAmount { get; set; }
+        public decimal? DefaultAmount { get; set; }
     }
 }

@@ -1,0 +1,14 @@
+namespace PrilaDex.FK.Api.BusinessLayer.Entities
+{
+    /// <summary>
+    /// A note (FK.AMText row): year, type, owner id (idExt), field number and text.
+    /// </summary>
+    public class NotesDTO
+    {
+        public short rokId { get; set; }
+        public short typ { get; set; }
+        public int idExt { get; set; }
+        public int pole { get; set; }
+        public string dane { get; set; }
+    }
+}
