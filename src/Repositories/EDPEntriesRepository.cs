@@ -169,7 +169,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         /// <summary>
         /// Odczytuje wpisy EDP kwalifikujące sie do danego pola deklaracji dla okresu
         /// </summary>
-        public IEnumerable<EDPEntryBasicForDeclaration> ReadEDPEntriesForDeclarationFieldInPeriod(int declarationId, int declarationField, DateTime begin, DateTime end, bool includeBuffer)
+        public virtual IEnumerable<EDPEntryBasicForDeclaration> ReadEDPEntriesForDeclarationFieldInPeriod(int declarationId, int declarationField, DateTime begin, DateTime end, bool includeBuffer)
         {
             using (var context = new FkApiDbContext())
             {

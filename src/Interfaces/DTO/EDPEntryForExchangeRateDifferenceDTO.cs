@@ -17,7 +17,9 @@ namespace PrilaDex.FK.Api.Interfaces.DTO
         public decimal TaxExchangeRateDifferenceAmount { get; set; }
         public decimal TaxExceptionCredit { get; set; }
         public decimal TaxExceptionDebit { get; set; }
-        /// <summary>Not a column: set after reading, so EF leaves it (internal setter).</summary>
-        public int OrdinalNumber { get; internal set; }
+        /// <summary>
+        /// Not a column but numbered after reading: a field, which EF leaves alone when it reads rows.
+        /// </summary>
+        public int OrdinalNumber;
     }
 }
