@@ -56,7 +56,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         {
             ReadOrCreateMainAccountsSettings(yearId);
 
-            return databaseService.SqlQuery<NonTaxAccountDTO>(@"[FK].[fk_NonTaxAccountsBalances] @yearId, @settingsKey, @buffer, @financialResults,  @accumulated, @period, @userId", new[]
+            return databaseService.SqlQuery1<NonTaxAccountDTO>(@"[FK].[fk_NonTaxAccountsBalances] @yearId, @settingsKey, @buffer, @financialResults,  @accumulated, @period, @userId", new[]
             {
                 new SqlParameter("@yearId",yearId),
                 new SqlParameter("@settingsKey",settingsKey),
@@ -74,7 +74,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         /// </summary>
         public IEnumerable<NonTaxAccountDTO> ReadVirtualAccounts(short yearId, bool includeBuffer, bool includeFinancialResults, bool accumulated, DateTime period, int userId)
         {
-            return databaseService.SqlQuery<NonTaxAccountDTO>(@"[FK].[fk_NonTaxAccountsBalances] @yearId, @settingsKey, @buffer, @financialResults, @accumulated, @period, @userId", new[]
+            return databaseService.SqlQuery1<NonTaxAccountDTO>(@"[FK].[fk_NonTaxAccountsBalances] @yearId, @settingsKey, @buffer, @financialResults, @accumulated, @period, @userId", new[]
             {
                 new SqlParameter("@yearId",yearId),
                 new SqlParameter("@settingsKey",virtualSettingsKey),
@@ -128,7 +128,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         public IEnumerable<NonTaxAccountsRecordsDTO> ReadAccountsWithRecords(string settings, short yearId, bool includeBuffer,
             bool includeFinancialResults, bool accumulated, DateTime period)
         {
-            return databaseService.SqlQuery<NonTaxAccountsRecordsDTO>(@"[FK].[fk_NonTaxAccountsReportWithRecords]  @settings, @yearId, @buffer, @financialResults, @accumulated, @period", new[]
+            return databaseService.SqlQuery1<NonTaxAccountsRecordsDTO>(@"[FK].[fk_NonTaxAccountsReportWithRecords]  @settings, @yearId, @buffer, @financialResults, @accumulated, @period", new[]
             {
                 new SqlParameter("@settings",settings),
                 new SqlParameter("@yearId",yearId),

@@ -111,9 +111,9 @@ namespace PrilaDex.FK.Api.DAL.Tests.Dictionaries
             public string Sql;
             public Dictionary<string, object> Parameters;
 
-            public IEnumerable<T> SqlQuery<T>(string sql, params object[] parameters)
+            public T SqlQuery<T>(string sql, params object[] parameters)
             {
-                return SqlQuery1<T>(sql, parameters);
+                throw new NotSupportedException();
             }
 
             public IEnumerable<T> SqlQuery1<T>(string sql, params object[] parameters)
@@ -122,10 +122,9 @@ namespace PrilaDex.FK.Api.DAL.Tests.Dictionaries
                 return new T[0];
             }
 
-            public int ExecuteSqlCommand(string sql, params object[] parameters)
+            public void ExecuteSqlCommand(string sql, params object[] parameters)
             {
                 Record(sql, parameters);
-                return 0;
             }
 
             private void Record(string sql, object[] parameters)

@@ -5,6 +5,8 @@ namespace PrilaDex.FK.Api.Interfaces.Enums
     /// </summary>
     public enum ContractorDataVerificationSource
     {
-        None = 0
+        None = 0,
+        MIN_FIN_SERVICES_SOAP = 1,
+        KSEF = 2
     }
 }

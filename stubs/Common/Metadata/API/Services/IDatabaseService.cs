@@ -4,11 +4,17 @@ using System.Collections.Generic;
 
 namespace PrilaDex.Common.Metadata.API.Services
 {
+    /// <summary>
+    /// Runs SQL text or a stored procedure call with its parameters on the company database.
+    /// </summary>
     public interface IDatabaseService
     {
-        IEnumerable<T> SqlQuery<T>(string sql, params object[] parameters);
+        /// <summary>The single value (first column of the first row) that the query returns.</summary>
+        T SqlQuery<T>(string sql, params object[] parameters);
+
+        /// <summary>The rows that the query returns.</summary>
         IEnumerable<T> SqlQuery1<T>(string sql, params object[] parameters);
 
-        int ExecuteSqlCommand(string sql, params object[] parameters);
+        void ExecuteSqlCommand(string sql, params object[] parameters);
     }
 }
