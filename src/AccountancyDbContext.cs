@@ -17,7 +17,7 @@ namespace PrilaDex.FK.Api.Dal
 		{
 			// The null initializer stops Entity Framework from creating, checking or migrating the
 			// schema, so the database must already exist with matching tables.
-			Database.SetInitializer<AccountancyDbContext>(new NullDatabaseInitializer<AccountancyDbContext>());
+			System.Data.Entity.Database.SetInitializer<AccountancyDbContext>(new NullDatabaseInitializer<AccountancyDbContext>());
 		}
 
 		private static object _dbViewsCacheLock = new object();
