@@ -4,8 +4,6 @@ using System.Linq;
 using System.Data.Common;
 using System.Data.SqlClient;
 using System.Text;
-using PrilaDex.Dimensioning.Services;
-using PrilaDex.Dimensioning.Services.Model;
 using PrilaDex.Common.Interfaces.UserSettings;
 using PrilaDex.Common.Metadata.API.Services;
 using System;
