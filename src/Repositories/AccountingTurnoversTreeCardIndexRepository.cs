@@ -304,20 +304,19 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
         /// <summary>
         /// The accounts shown for one filter: those on the filter's level that lie under the
-        /// parent account (under every synthetic account when there is no parent), each with
-        /// whether an account below it has postings.
+        /// parent account (under every synthetic account when there is no parent), each joined
+        /// with the postings under it to tell whether an account below it has postings.
         /// </summary>
         private static Task<List<ExtendedAccountInfo>> GetAccounts(
             FkApiDbContext context, AccountingTurnoverQueryFilter filter, CancellationToken cancellationToken)
         {
             Expression<Func<RecordsForTurnovers, AccountsEntity, bool>> isRecordOfChild =
                 FilterExpressionHelper.GetAllChildAccountsSubExpression<RecordsForTurnovers>(filter.LevelToSearch);
-            IQueryable<RecordsForTurnovers> records = context.RecordsForTurnovers;
 
             IQueryable<ExtendedAccountInfo> accounts = context.Accounts.AsNoTracking().AsExpandable()
                 .FilterAllChildAccounts(filter.ParentAccountSort)
                 .FilterNextLevelChildAccounts(filter.LevelToSearch)
-                .Select(acc => new ExtendedAccountInfo
+                .GroupJoinByLevel(filter.LevelToSearch, context.RecordsForTurnovers, (acc, records) => new ExtendedAccountInfo
                 {
                     RokId = acc.RokId,
                     Syntetyka = acc.Syntetyka,
@@ -332,7 +331,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                     CzyKontoPozabilansowe = acc.Typ == 0,
                     TypNastepnegoPoziomu = acc.TypPoziomu,
                     Listek = acc.Listek,
-                    CzyMaAktywneDzieci = records.Any(rec => rec.RokId == acc.RokId && isRecordOfChild.Invoke(rec, acc))
+                    CzyMaAktywneDzieci = records.Any(rec => isRecordOfChild.Invoke(rec, acc))
                 });
 
             return AsDbQuery(context, accounts).ToListAsync(cancellationToken);
