@@ -106,6 +106,16 @@ namespace PrilaDex.FK.Api.DAL.Tests.AccountingRecords
         }
     }
 
+    internal class Timeouts : PrilaDex.Common.Interfaces.IQueryTimeoutTarget
+    {
+        public readonly List<string> Messages = new List<string>();
+
+        public void ReportTimeout(string message)
+        {
+            Messages.Add(message);
+        }
+    }
+
     internal static class Params
     {
         public static (string, object)[] NamesAndValues(IEnumerable<object> parameters)
