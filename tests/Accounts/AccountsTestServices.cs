@@ -39,6 +39,8 @@ namespace PrilaDex.FK.Api.DAL.Tests.Accounts
             return (T)created;
         }
 
+        public T CreateFromData<T>(object data) => throw new System.NotSupportedException();
+
         private class Settings : JPK_KR_PD_Settings
         {
             private readonly MetadataFactory _factory;

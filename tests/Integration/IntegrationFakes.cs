@@ -16,6 +16,7 @@ namespace PrilaDex.FK.Api.DAL.Tests.Integration
     {
         public bool LoggedOn = true;
         public string Login { get; set; } = "jan";
+        public int Id => 1;
         public AuthenticationMode Authentication { get; set; }
         public IUser CurrentUser => this;
 

@@ -9,7 +9,7 @@ namespace PrilaDex.FK.Api.BusinessLayer.Entities
         public short YearId { get; set; }
         public short Type { get; set; }
         public int IdExt { get; set; }
-        public int FieldNumber { get; set; }
+        public short FieldNumber { get; set; }
         public string Text { get; set; }
     }
 }

@@ -5,8 +5,8 @@ namespace PrilaDex.Common.Interfaces.UserSettings
 {
     public interface ICommonUserSettingsService
     {
-        T ReadSettingsXML<T>(int? userId, string key, string subKey);
+        T ReadSettingsXML<T>(int? userId, string key, string subKey = null);
 
-        void SaveSettingsAsXML<T>(int? userId, T settings, string key, string subKey);
+        void SaveSettingsAsXML<T>(int? userId, T settings, string key, string subKey = null);
     }
 }

@@ -9,5 +9,7 @@ namespace PrilaDex.Users.Interfaces.Services
         string Login { get; }
 
         AuthenticationMode Authentication { get; }
+
+        int Id { get; }
     }
 }

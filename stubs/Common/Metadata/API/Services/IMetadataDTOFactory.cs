@@ -5,5 +5,7 @@ namespace PrilaDex.Common.Metadata.API.Services
     public interface IMetadataDTOFactory
     {
         T Create<T>(string name);
+
+        T CreateFromData<T>(object data);
     }
 }
