@@ -16,9 +16,9 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         /// <summary>
         /// Resolved once in the constructor and reused for every projection this instance runs.
         /// </summary>
-        private readonly AutoMapper.IMapper _mapper;
+        private readonly global::AutoMapper.IMapper _mapper;
 
-        public DocumentContractorDataRepository(IFactory<AutoMapper.IMapper> mapperFactory)
+        public DocumentContractorDataRepository(IFactory<global::AutoMapper.IMapper> mapperFactory)
         {
             _mapper = mapperFactory.Get();
         }

@@ -29,7 +29,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                             DocumentShortcut = d.Skrot,
                             DocumentPattern = (DocumentPattern)dd.DWzor, 
                             RegisterType = dd.DZs == 1 || dd.DZs == 3
-                                ? RegisterType.Sales
+                                ? RegisterType.Sale
                                 : dd.DZs == 2 || dd.DZs == 4
                                     ? RegisterType.Purchase
                                     : RegisterType.None,

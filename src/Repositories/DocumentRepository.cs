@@ -385,7 +385,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                                            d.Skrot                  == shortcut &&
                                            d.Dataokr                >= dateFrom &&
                                            d.Dataokr                <  dateTo)
-                               .Max(d => d.Numer)
+                               .Max(d => (int?)d.Numer)
                               + 1 ?? 1;
 
                 return result;

@@ -11,9 +11,9 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 {
     public class VatRegisterDefinitionRepository : IVatRegisterDefinitionRepository
     {
-        private readonly AutoMapper.IMapper _mapper;
+        private readonly global::AutoMapper.IMapper _mapper;
 
-        public VatRegisterDefinitionRepository(IFactory<AutoMapper.IMapper> mapperFactory)
+        public VatRegisterDefinitionRepository(IFactory<global::AutoMapper.IMapper> mapperFactory)
         {
             // The mapper is taken once at construction and its configuration drives every
             // ProjectTo below.

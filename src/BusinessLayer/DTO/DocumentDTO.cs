@@ -71,5 +71,6 @@ namespace PrilaDex.FK.Api.BusinessLayer.DTO
         public Guid? ExternalGuid { get; set; }
         public int? ContractorSellerOrBuyerId { get; set; }
         public int? ContractorSellerOrBuyerDataId { get; set; }
+        public int? Position { get; set; }
     }
 }

@@ -11,5 +11,7 @@ namespace PrilaDex.FK.Api.BusinessLayer.DTO
         public RegisterType RegisterType { get; set; }
         public DateTime ReportingPeriod { get; set; }
         public int Count { get; set; }
+        public string DocumentShortcut { get; set; }
+        public DocumentPattern DocumentPattern { get; set; }
     }
 }

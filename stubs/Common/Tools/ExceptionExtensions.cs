@@ -21,5 +21,11 @@ namespace PrilaDex.Common.Tools
             }
             return text.Length > maxLength ? text.ToString(0, maxLength) : text.ToString();
         }
+
+        /// <summary>The messages of the exception and its inner exceptions, cut to maxLength characters when it is given.</summary>
+        public static string GetAllMessages(this Exception exception, int maxLength = int.MaxValue)
+        {
+            return exception.GetMessage(maxLength);
+        }
     }
 }

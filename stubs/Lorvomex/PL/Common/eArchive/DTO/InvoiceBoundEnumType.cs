@@ -3,6 +3,7 @@ namespace Lorvomex.PL.Common.eArchive.DTO
 {
     public enum InvoiceBoundEnumType
     {
-
+        Inbound,
+        Outbound
     }
 }

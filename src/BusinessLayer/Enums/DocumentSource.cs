@@ -1,0 +1,10 @@
+namespace PrilaDex.FK.Api.BusinessLayer.Enums
+{
+    /// <summary>
+    /// Source of a row of FK.dokumenty (Zrodlo).
+    /// </summary>
+    public enum DocumentSource
+    {
+        DokumentPozycyjny = 3
+    }
+}
