@@ -85,7 +85,8 @@ namespace PrilaDex.FK.Api.DAL.AutoMapper
                 .ForMember(dest => dest.ReferenceNumber, opt => opt.MapFrom(src => src.NrReferencyjny))
                 .ForMember(dest => dest.ExternalGuid, opt => opt.MapFrom(src => src.ExternalGuid))
                 .ForMember(dest => dest.ContractorSellerOrBuyerId, opt => opt.MapFrom(src => src.KontrahentSprzedawcaLubNabywca))
-                .ForMember(dest => dest.ContractorSellerOrBuyerDataId, opt => opt.MapFrom(src => src.DanekhSprzedawcaLubNabywca));
+                .ForMember(dest => dest.ContractorSellerOrBuyerDataId, opt => opt.MapFrom(src => src.DanekhSprzedawcaLubNabywca))
+                .ForMember(dest => dest.Position, opt => opt.Ignore());
 
             // CechyDokumentu
             CreateMap<CechyDokumentu, DocumentFeaturesDTO>()
