@@ -1,6 +1,6 @@
 namespace PrilaDex.FK.Api.BusinessLayer.BillingPlanDomainModel
 {
-    public enum DocumentSideEnum
+    public enum DocumentSideEnum : short
     {
         Debit,
         Credit,

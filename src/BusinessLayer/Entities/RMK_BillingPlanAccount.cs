@@ -8,5 +8,8 @@ namespace PrilaDex.FK.Api.BusinessLayer.Entities
         public int Id { get; set; }
         public string ParrentAccountName { get; set; }
         public string Account { get; set; }
+        public short RokId { get; set; }
+        public string FullAccountName { get; set; }
+        public bool CanCreate { get; set; }
     }
 }

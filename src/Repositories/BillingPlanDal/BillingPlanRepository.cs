@@ -595,9 +595,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
 
                 var billingDocumentId = itemDbo.dokRozliczId;
                 var billingDocumentYearId = itemDbo.dokRozliczRokId;
-                // parentId reads the same column as billingDocumentId, so both OfValues arguments
-                // get dokRozliczId.
-                var parentId = itemDbo.dokRozliczId;
+                var parentId = itemDbo.zapisRozliczIdDlaRozliczen;
 
                 var periodItems = periodItem.Select(x => new BillingPlanInstallmentPeriodItem(new DocumentAccount(x.zapisRozliczSynt,
                                                         x.zapisRozliczPoz1, x.zapisRozliczPoz2, x.zapisRozliczPoz3, x.zapisRozliczPoz4, x.zapisRozliczPoz5), (decimal)x.kwota, x.tresc))

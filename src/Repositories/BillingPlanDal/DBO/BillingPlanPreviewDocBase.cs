@@ -1,4 +1,6 @@
 using System;
+using PrilaDex.FK.Api.BusinessLayer.BillingPlanDomainModel;
+using PrilaDex.FK.Api.BusinessLayer.Enums;
 
 namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal.DBO
 {
@@ -18,7 +20,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal.DBO
 
         public double? HaveBO { get; set; }
 
-        public short Side { get; set; }
+        public DocumentSideEnum Side { get; set; }
 
         public DateTime? DocumentDate { get; set; }
 
@@ -26,7 +28,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal.DBO
 
         public DateTime? PeriodDate { get; set; }
 
-        public byte State { get; set; }
+        public FkDokStatus State { get; set; }
 
         public byte DimensioningStatus { get; set; }
     }

@@ -1,4 +1,5 @@
 using System;
+using PrilaDex.FK.Api.BusinessLayer.BillingPlanDomainModel;
 
 namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal.DBO
 {
@@ -12,7 +13,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal.DBO
 
         public double? Cost { get; set; }
 
-        public short Side { get; set; }
+        public DocumentSideEnum Side { get; set; }
 
         public bool IsBilled { get; set; }
 
