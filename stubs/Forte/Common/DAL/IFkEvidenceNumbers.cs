@@ -1,14 +1,12 @@
-// Stand-in for the maker's Forte framework (PrilaDex.Forte.Common.DAL): the evidence numbers of
-// the bookkeeping's documents, which the caller of the DAL hands in.
+// Stand-in for the desktop program's shared code (PrilaDex.Forte.Common.DAL): builds the
+// registration (evidence) number of an FK document; the caller of the DAL hands it in.
 using System;
 
 namespace PrilaDex.Forte.Common.DAL
 {
-    /// <summary>
-    /// Gives a document's evidence number.
-    /// </summary>
     public interface IFkEvidenceNumbers
     {
-        string GetNumerEwidencyjny(string docTypeShortcut, int docNumber, DateTime dataOkresuDokumentu);
+        /// <summary>Registration number of the document with this shortcut, number and period date.</summary>
+        string GetNumerEwidencyjny(string skrot, int numer, DateTime dataokr);
     }
 }
