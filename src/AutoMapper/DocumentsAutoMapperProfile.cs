@@ -68,7 +68,7 @@ namespace PrilaDex.FK.Api.DAL.AutoMapper
                 .ForMember(dest => dest.TriangularTransactionContractor, opt => opt.MapFrom(src => src.KontrahentTT))
                 .ForMember(dest => dest.UniqueDocumentId, opt => opt.MapFrom(src => src.Uid))
                 .ForMember(dest => dest.DocumentRepositoryStatus, opt => opt.MapFrom(src => src.EStatus))
-                .ForMember(dest => dest.SymfoniaConnectDocumentStatus, opt => opt.MapFrom(src => src.SDstatus))
+                .ForMember(dest => dest.LorvomexConnectDocumentStatus, opt => opt.MapFrom(src => src.SDstatus))
                 .ForMember(dest => dest.ContractorDataId, opt => opt.MapFrom(src => src.Danekh))
                 .ForMember(dest => dest.PostingJournalType, opt => opt.MapFrom(src => src.RodzajDK))
                 .ForMember(dest => dest.SplitPaymentFlags, opt => opt.MapFrom(src => src.MppFlags))

@@ -283,7 +283,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                                             new SqlParameter("@pozycja",     documentsDTO.Position == null ? DBNull.Value : (object)documentsDTO.Position),
                                             new SqlParameter("@uid",         documentsDTO.UniqueDocumentId),
                                             new SqlParameter("@eStatus",     documentsDTO.DocumentRepositoryStatus),
-                                            new SqlParameter("@SDstatus",    documentsDTO.SymfoniaConnectDocumentStatus),
+                                            new SqlParameter("@SDstatus",    documentsDTO.LorvomexConnectDocumentStatus),
                                             new SqlParameter("@danekh",      documentsDTO.ContractorDataId == null ? DBNull.Value : (object)documentsDTO.ContractorDataId),
                                             new SqlParameter("@rodzajDK",    documentsDTO.PostingJournalType),
                                             new SqlParameter("@mppFlags",    documentsDTO.SplitPaymentFlags == null ? DBNull.Value : (object)documentsDTO.SplitPaymentFlags),

@@ -53,7 +53,7 @@ namespace PrilaDex.FK.Api.BusinessLayer.DTO
         public int? TriangularTransactionContractor { get; set; }
         public Guid UniqueDocumentId { get; set; }
         public short DocumentRepositoryStatus { get; set; }
-        public short SymfoniaConnectDocumentStatus { get; set; }
+        public short LorvomexConnectDocumentStatus { get; set; }
         public int? ContractorDataId { get; set; }
         public short PostingJournalType { get; set; }
         public short? SplitPaymentFlags { get; set; }
