@@ -313,25 +313,33 @@ namespace PrilaDex.FK.Api.DAL.Repositories
             Expression<Func<RecordsForTurnovers, AccountsEntity, bool>> isRecordOfChild =
                 FilterExpressionHelper.GetAllChildAccountsSubExpression<RecordsForTurnovers>(filter.LevelToSearch);
 
-            IQueryable<ExtendedAccountInfo> accounts = context.Accounts.AsNoTracking().AsExpandable()
+            var joined = context.Accounts.AsNoTracking().AsExpandable()
                 .FilterAllChildAccounts(filter.ParentAccountSort)
                 .FilterNextLevelChildAccounts(filter.LevelToSearch)
-                .GroupJoinByLevel(filter.LevelToSearch, context.RecordsForTurnovers, (acc, records) => new ExtendedAccountInfo
+                .GroupJoinByLevel(filter.LevelToSearch, context.RecordsForTurnovers, (acc, records) => new { acc, records });
+            // "Nieaktywne" are the accounts with no postings under them ("Aktywne" are those with
+            // amounts); the other kinds take every account.
+            if (filter.Kind == AccountingTurnoverQueryFilter.AccountKindEnum.Inactive)
+            {
+                joined = joined.Where(x => !x.records.Any());
+            }
+
+            IQueryable<ExtendedAccountInfo> accounts = joined.Select(x => new ExtendedAccountInfo
                 {
-                    RokId = acc.RokId,
-                    Syntetyka = acc.Syntetyka,
-                    Poziom1 = acc.Poziom1,
-                    Poziom2 = acc.Poziom2,
-                    Poziom3 = acc.Poziom3,
-                    Poziom4 = acc.Poziom4,
-                    Poziom5 = acc.Poziom5,
-                    NazwaKonta = acc.NazwaKonta,
-                    TypKonta = acc.Typ,
-                    PodtypKonta = acc.PodTyp,
-                    CzyKontoPozabilansowe = acc.Typ == 0,
-                    TypNastepnegoPoziomu = acc.TypPoziomu,
-                    Listek = acc.Listek,
-                    CzyMaAktywneDzieci = records.Any(rec => isRecordOfChild.Invoke(rec, acc))
+                    RokId = x.acc.RokId,
+                    Syntetyka = x.acc.Syntetyka,
+                    Poziom1 = x.acc.Poziom1,
+                    Poziom2 = x.acc.Poziom2,
+                    Poziom3 = x.acc.Poziom3,
+                    Poziom4 = x.acc.Poziom4,
+                    Poziom5 = x.acc.Poziom5,
+                    NazwaKonta = x.acc.NazwaKonta,
+                    TypKonta = x.acc.Typ,
+                    PodtypKonta = x.acc.PodTyp,
+                    CzyKontoPozabilansowe = x.acc.Typ == 0,
+                    TypNastepnegoPoziomu = x.acc.TypPoziomu,
+                    Listek = x.acc.Listek,
+                    CzyMaAktywneDzieci = x.records.Any(rec => isRecordOfChild.Invoke(rec, x.acc))
                 });
 
             return AsDbQuery(context, accounts).ToListAsync(cancellationToken);

@@ -350,7 +350,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         /// </summary>
         private List<string> RemoveChildren(List<string> accountList)
         {
-            accountList = accountList.OrderBy(x => x).ToList();
+            accountList = accountList.OrderBy(x => x, StringComparer.Ordinal).ToList();
 
             var cutList = new List<string>();
 

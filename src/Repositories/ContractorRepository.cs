@@ -114,11 +114,10 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         {
             using (FkApiDbContext db = new FkApiDbContext())
             {
-                // Hyphens are removed only from the stored NIP, not from the argument. A search
-                // term that contains '-' therefore never matches. A null nip gives the pattern
-                // "%%", which matches every row up to the TOP(10) limit. A '%' or '_' in the input
-                // acts as a LIKE wildcard.
-                return db.Database.SqlQuery<Contractor>($"{baseSql} WHERE REPLACE(NIP, '-', '') LIKE @nip", new SqlParameter("nip", "%" + nip + "%")).ToList();
+                // Hyphens are removed from the stored NIP and from the argument. A null nip gives
+                // the pattern "%%", which matches every row up to the TOP(10) limit. A '%' or '_' in
+                // the input acts as a LIKE wildcard.
+                return db.Database.SqlQuery<Contractor>($"{baseSql} WHERE REPLACE(NIP, '-', '') LIKE @nip", new SqlParameter("nip", "%" + nip?.Replace("-", "") + "%")).ToList();
             }
         }
 
@@ -131,7 +130,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
             {
                 // Same substring rules as ReadContractorsByNip, limited to the given accounting
                 // year and to ten rows.
-                return db.Database.SqlQuery<Contractor>($"{incBaseSql} WHERE REPLACE(nip, '-', '') LIKE @nip AND rokId = @yearId", new SqlParameter("nip", "%" + nip + "%"), new SqlParameter("yearId", yearId)).ToList();
+                return db.Database.SqlQuery<Contractor>($"{incBaseSql} WHERE REPLACE(nip, '-', '') LIKE @nip AND rokId = @yearId", new SqlParameter("nip", "%" + nip?.Replace("-", "") + "%"), new SqlParameter("yearId", yearId)).ToList();
             }
         }
     }

@@ -39,6 +39,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         {
             var modifiedRates = new List<int>();
             var addedRates = new List<int>();
+            var addedItems = new List<CurrencyRate>();
             using (var ts = new TransactionScope(TransactionScopeOption.Required))
             {
                 using (var context = new AccountancyDbContext())
@@ -63,12 +64,12 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                         else if (!context.CurrencyRates.Any(x => x.Date == itemToSave.Date && x.Currency == itemToSave.Currency && x.Remarks == itemToSave.Remarks))
                         {
                             context.CurrencyRates.Add(itemToSave);
-                            // This Id is read before SaveChanges runs, so it holds whatever value
-                            // the new entity carried in.
-                            addedRates.Add(itemToSave.Id);
+                            addedItems.Add(itemToSave);
                         }
                     }
                     context.SaveChanges();
+                    // The ids of added rates exist only once SaveChanges has run.
+                    addedRates.AddRange(addedItems.Select(x => x.Id));
                 }
                 // Subscribers hear of the change only when the ambient transaction finishes, not
                 // during the save. The handler must be attached before Complete and dispose end

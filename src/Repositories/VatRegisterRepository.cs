@@ -95,7 +95,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                 new SqlParameter("@nip", vatRegisterDTO.Nip != null ? vatRegisterDTO.Nip : (object)DBNull.Value),
                 new SqlParameter("@abc", vatRegisterDTO.PurchaseRegisterType),
                 new SqlParameter("@vatOczek", vatRegisterDTO.NonAssignedPeriodMarker),
-                new SqlParameter("@nienaliczany", vatRegisterDTO.NonAssignedPeriodMarker),
+                new SqlParameter("@nienaliczany", vatRegisterDTO.AccruedRegisterMarker),
                 new SqlParameter("@dataKor", vatRegisterDTO.CorrectedDocumentDate.HasValue ? vatRegisterDTO.CorrectedDocumentDate : (object)DBNull.Value),
                 new SqlParameter("@numerKor", vatRegisterDTO.CorrectedDocumentNumber != null ? vatRegisterDTO.CorrectedDocumentNumber : (object)DBNull.Value),
                 new SqlParameter("@stawka", vatRegisterDTO.Rate),

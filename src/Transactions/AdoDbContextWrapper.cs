@@ -23,12 +23,19 @@ namespace PrilaDex.FK.Api.DAL.Transactions
         public ITransactionScope BeginTransaction(System.Collections.Generic.IList<ILockBase> lockList)
         {
             // The scope is opened before the locks are taken, so each lock runs inside the
-            // transaction; an exception from a lock escapes before the scope is returned to the
-            // caller.
+            // transaction; when a lock fails, the scope is disposed before the exception goes on.
             ITransactionScope transactionScope = new AdoTransactionScope();
-            foreach (ILockBase lockItem in lockList)
+            try
             {
-                lockItem.LockBase();
+                foreach (ILockBase lockItem in lockList)
+                {
+                    lockItem.LockBase();
+                }
+            }
+            catch
+            {
+                transactionScope.Dispose();
+                throw;
             }
             return transactionScope;
         }

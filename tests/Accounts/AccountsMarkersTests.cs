@@ -56,6 +56,23 @@ namespace PrilaDex.FK.Api.DAL.Tests.Accounts
         }
 
         [Fact]
+        public void MarkersTree_MainRows_DropTheMasksThatAShorterKeptMaskCovers()
+        {
+            var parameters = new AccountsMarkersParameters();
+            parameters.Account.Value = "201-1;201*;300";
+            var host = new Host();
+
+            using (var context = new FkApiDbContext())
+            using (var server = FakeServer.Start())
+            {
+                Assert.Empty(new AccountsMarkersTreeCardIndexRepository(context, host, null, new MetadataFactory(), host, null).ReadMainRows(parameters));
+
+                var table = (System.Data.DataTable)server.Commands.Single().Parameters["@params"];
+                Assert.Equal(new[] { "201*", "300" }, table.Rows.Cast<System.Data.DataRow>().Select(r => (string)r["account"]));
+            }
+        }
+
+        [Fact]
         public void SaveAccountsMarkers_RejectsMissingOrEmptyAccounts()
         {
             var repository = new AccountsMarkersExtRepository();

@@ -27,8 +27,33 @@ namespace PrilaDex.FK.Api.DAL.Tests.BillingPlans
             Assert.False(accounts.CheckIfAccountExists((AccountIdentifier)null, 5));
             Assert.False(accounts.CheckIfAccountExists(new AccountIdentifier { Number = " " }, 5));
             Assert.False(accounts.CheckIfAccountExists(new List<AccountIdentifier> { new AccountIdentifier { Number = "640" }, null }, 5));
-            Plans.GoesToTheDatabase(() => accounts.CheckIfAccountExists(new AccountIdentifier { Number = "640-1" }, 5));
-            Plans.GoesToTheDatabase(() => accounts.CheckIfAccountExists(new List<AccountIdentifier> { new AccountIdentifier { Number = "640" } }, 5));
+        }
+
+        [Fact]
+        public void CreationAccount_MustBeALeafAccountOfTheYear_AndTheWholeNumberMustMatch()
+        {
+            var accounts = new BillingPlanAccountsRepository();
+            Func<string, bool> single = number =>
+            {
+                using (var server = FakeServer.Start())
+                {
+                    server.Tables.Enqueue(FakeServer.Table("Id RokId FullAccountName CanCreate", new object[] { 1, (short)5, "201", true }, new object[] { 2, (short)5, "201-2", true }, new object[] { 3, (short)5, "201-2-28", true }));
+                    return accounts.CheckIfAccountExists(new AccountIdentifier { Number = number }, 5);
+                }
+            };
+            Func<string[], bool> list = numbers =>
+            {
+                using (var server = FakeServer.Start())
+                {
+                    server.Tables.Enqueue(FakeServer.Table("Id RokId FullAccountName CanCreate", new object[] { 3, (short)5, "201-2-28", true }));
+                    return accounts.CheckIfAccountExists(numbers.Select(n => new AccountIdentifier { Number = n }).ToList(), 5);
+                }
+            };
+
+            Assert.True(single("201-2-28"));
+            Assert.False(single("201-2"));
+            Assert.True(list(new[] { "201-2-28" }));
+            Assert.False(list(new[] { "201-2-28", "201-2" }));
         }
 
         [Fact]

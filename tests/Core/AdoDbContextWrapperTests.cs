@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Transactions;
 using PrilaDex.App.Interfaces.Transactions;
@@ -50,6 +51,25 @@ namespace PrilaDex.FK.Api.DAL.Tests.Core
                 Assert.Same(Transaction.Current, locks[1].TakenIn);
             }
             Assert.Null(Transaction.Current);
+        }
+
+        private class FailingLock : ILockBase
+        {
+            public void LockBase()
+            {
+                throw new InvalidOperationException("locked");
+            }
+        }
+
+        [Fact]
+        public void FailingLock_EndsTheScope_SoTheNextTransactionIsNew()
+        {
+            var factory = new AdoDbContextWrapper();
+
+            Assert.Throws<InvalidOperationException>(() => factory.BeginTransaction(new List<ILockBase> { new RecordingLock(), new FailingLock() }));
+
+            Assert.Null(Transaction.Current);
+            Assert.Equal(TransactionStatus.Committed, Run(factory.BeginTransaction(), true));
         }
     }
 }

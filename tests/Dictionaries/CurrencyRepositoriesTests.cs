@@ -4,11 +4,13 @@ using System.Globalization;
 using System.Linq;
 using System.Data.SqlClient;
 using PrilaDex.App.Interfaces.DynamicDataAccess;
+using Prism.Events;
 using PrilaDex.Common.Application;
 using PrilaDex.Common.Business.Interfaces.CurrencyRate.Enums;
 using PrilaDex.Common.Metadata.API.Services;
 using PrilaDex.FK.Api.BusinessLayer.Entities;
 using PrilaDex.FK.Api.DAL.Repositories;
+using PrilaDex.FK.Api.Interfaces.Events;
 using PrilaDex.FK.Api.Interfaces.Repositories;
 using Xunit;
 
@@ -67,6 +69,30 @@ namespace PrilaDex.FK.Api.DAL.Tests.Dictionaries
             Assert.Null(repository.ReadById(0));
             Assert.Empty(repository.ReadByIds(new int[0]));
             repository.Delete(new[] { new CurrencyRate { Id = 0, Currency = "EUR" } });
+        }
+
+        private class Events : IEventAggregator
+        {
+            public readonly PubSubEvent<CurrencyRateModifiedEvent> Modified = new PubSubEvent<CurrencyRateModifiedEvent>();
+
+            public T GetEvent<T>() where T : EventBase, new() => (T)(EventBase)Modified;
+        }
+
+        [Fact]
+        public void SavedRates_AnnounceTheIdsThatTheDatabaseGaveTheAddedRates()
+        {
+            var events = new Events();
+            CurrencyRateModifiedEvent announced = null;
+            events.Modified.Subscribe(e => announced = e);
+
+            using (var server = FakeServer.Start())
+            {
+                server.Tables.Enqueue(FakeServer.Table("Exists", new object[] { false }));
+                server.Tables.Enqueue(FakeServer.Table("Id", new object[] { 41 }));
+                new CurrencyRateRepository(events).Update(new[] { new CurrencyRate { Date = new DateTime(2024, 1, 2), Currency = "EUR", Remarks = "r" } });
+            }
+
+            Assert.Equal(new[] { 41 }, announced.AddedIds);
         }
 
         private class Rates : ICurrencyRateRepository

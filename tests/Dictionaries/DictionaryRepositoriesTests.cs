@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using PrilaDex.Common.Metadata.API.Enums;
 using PrilaDex.FK.Api.DAL.Repositories;
 using Xunit;
@@ -43,6 +44,18 @@ namespace PrilaDex.FK.Api.DAL.Tests.Dictionaries
             Assert.Null(contractorDefaults.GetCatalogId());
             Assert.Null(contractorDefaults.GetKindId());
             Assert.Equal(40, new FkMetadataParametersRepository().MaxContractorShortcutLength());
+        }
+    
+        [Fact]
+        public void ContractorsByNip_AreSearchedWithoutHyphens_LikeTheStoredNip()
+        {
+            using (var server = FakeServer.Start())
+            {
+                Assert.Empty(new ContractorRepository().ReadContractorsByNip("525-000"));
+                Assert.Empty(new ContractorRepository().ReadIncidentalContractorsByNip("525-000", 3));
+
+                Assert.Equal(new object[] { "%525000%", "%525000%" }, server.Commands.Select(c => c.Parameters["nip"]));
+            }
         }
     }
 }

@@ -1,3 +1,6 @@
+using PrilaDex.FK.Api.DAL.Entities;
+using PrilaDex.FK.Api.BusinessLayer.Enums;
+using System.Transactions;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity.Core;
@@ -92,6 +95,33 @@ namespace PrilaDex.FK.Api.DAL.Tests.Documents
             Assert.Equal(2, log.Errors.Count);
             Assert.Same(error, log.Errors[0].Error);
             Assert.Equal("Błąd w ReadTemplateIdsAndNames: " + error.Message, log.Errors[0].Text);
+        }
+    
+        [Fact]
+        public void DocumentDefinition_SalesCodeIsSale_PurchaseCodeIsPurchase()
+        {
+            var mapper = TestSupport.MapperFactory.Get();
+
+            Assert.Equal(RegisterType.Sale, mapper.Map<DocumentDefinitionDTO>(new DefinicjeDokumentow { DZs = 1 }).RegisterType);
+            Assert.Equal(RegisterType.Purchase, mapper.Map<DocumentDefinitionDTO>(new DefinicjeDokumentow { DZs = 2 }).RegisterType);
+        }
+
+        [Fact]
+        public void NewVatRegisterRow_SendsItsMarkersUnderTheirOwnParameters_AndReturnsTheNewId()
+        {
+            var row = new VatRegisterDTO { NonAssignedPeriodMarker = 2, AccruedRegisterMarker = 1 };
+
+            // The stand-in server starts no transaction of its own, so the command runs in an ambient one.
+            using (new TransactionScope())
+            using (var server = FakeServer.Start())
+            {
+                server.Output = 17;
+                Assert.Equal(17, new VatRegisterRepository(TestSupport.MapperFactory).CreateVatRegister(row));
+
+                var parameters = server.Commands.Single().Parameters;
+                Assert.Equal((short)2, parameters["@vatOczek"]);
+                Assert.Equal((short)1, parameters["@nienaliczany"]);
+            }
         }
     }
 }

@@ -70,15 +70,35 @@ namespace PrilaDex.FK.Api.DAL.Tests.Turnovers
             Assert.IsType<SqlException>(noServer.GetBaseException());
         }
 
+        private AccountingTurnoversTreeCardIndexRepository Tree(string kind, Timeouts timeouts)
+        {
+            var xml = new StringWriter();
+            new XmlSerializer(typeof(AccountingTurnoverParameters)).Serialize(xml, TurnoverQueryFilterTests.Parameters("201-3", kind));
+            filters.Data["w1"] = XElement.Parse(xml.ToString());
+            return new AccountingTurnoversTreeCardIndexRepository(() => new FkApiDbContext(), new Year(), filters, new MetadataFactory(), timeouts);
+        }
+
+        [Fact]
+        public async Task Tree_InactiveKind_ReadsOnlyTheAccountsWithNoPostingsUnderThem_AndNoAmounts()
+        {
+            var tree = Tree("Nieaktywne", new Timeouts());
+
+            using (var server = FakeServer.Start())
+            {
+                server.Tables.Enqueue(FakeServer.Table("ElementKindId", new object[] { 5 }));
+                Assert.Empty(await tree.ReadPositions(new Window("w1"), CancellationToken.None));
+
+                Assert.Equal(2, server.Commands.Count);
+                Assert.Contains("FROM [FK].[Accounts]", server.Commands[1].Text);
+                Assert.Matches(@"WHERE\s+NOT EXISTS \(SELECT\s+1 AS \[C1\]\s+FROM \[FK\]\.\[RecordsForTurnovers\]", server.Commands[1].Text);
+            }
+        }
+
         [Fact]
         public async Task Tree_WindowParameters_AreBuiltFromTheWindowsFilterData_AndPositionsAreReadFromTheDatabase()
         {
-            var parameters = TurnoverQueryFilterTests.Parameters("201-3", "Aktywne");
-            var xml = new StringWriter();
-            new XmlSerializer(typeof(AccountingTurnoverParameters)).Serialize(xml, parameters);
-            filters.Data["w1"] = XElement.Parse(xml.ToString());
             var timeouts = new Timeouts();
-            var tree = new AccountingTurnoversTreeCardIndexRepository(() => new FkApiDbContext(), new Year(), filters, new MetadataFactory(), timeouts);
+            var tree = Tree("Aktywne", timeouts);
 
             var windowParameters = tree.GetCurrentWindowParams(new Window("w1"));
 

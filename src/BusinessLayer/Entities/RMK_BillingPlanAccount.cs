@@ -6,7 +6,10 @@ namespace PrilaDex.FK.Api.BusinessLayer.Entities
     public class RMK_BillingPlanAccount
     {
         public int Id { get; set; }
-        public string ParrentAccountName { get; set; }
+        /// <summary>The account one level up: the full name before its last '-', none for a synthetic account.</summary>
+        public string ParrentAccountName => FullAccountName != null && FullAccountName.LastIndexOf('-') > 0
+            ? FullAccountName.Substring(0, FullAccountName.LastIndexOf('-'))
+            : null;
         public string Account { get; set; }
         public short RokId { get; set; }
         public string FullAccountName { get; set; }

@@ -3,7 +3,7 @@ namespace PrilaDex.FK.Api.BusinessLayer.Enums
     public enum RegisterType
     {
         None,
-        Purchase,
-        Sale
+        Sale,
+        Purchase
     }
 }

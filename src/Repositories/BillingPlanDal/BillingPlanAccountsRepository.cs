@@ -160,10 +160,9 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
                         pattern += $"({a}|0)-";
                     }
                     
-                    // Unlike the single-account overload, this pattern has no "^" or "$" anchors,
-                    // so a match anywhere inside the full account name plus the trailing "-" is
-                    // accepted.
-                    if (!dbAccount.Any(x => x.RokId == yearId && Regex.IsMatch(x.FullAccountName + "-", pattern)))
+                    // Anchored as in the single-account overload, so the pattern must cover the
+                    // whole account name plus the trailing "-".
+                    if (!dbAccount.Any(x => x.RokId == yearId && Regex.IsMatch(x.FullAccountName + "-", "^" + pattern + "$")))
                         return false;
                 }
 
