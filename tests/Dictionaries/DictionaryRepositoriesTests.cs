@@ -45,7 +45,7 @@ namespace PrilaDex.FK.Api.DAL.Tests.Dictionaries
             Assert.Null(contractorDefaults.GetKindId());
             Assert.Equal(40, new FkMetadataParametersRepository().MaxContractorShortcutLength());
         }
-    
+
         [Fact]
         public void ContractorsByNip_AreSearchedWithoutHyphens_LikeTheStoredNip()
         {

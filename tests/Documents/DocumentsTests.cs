@@ -1,14 +1,14 @@
-using PrilaDex.FK.Api.DAL.Entities;
-using PrilaDex.FK.Api.BusinessLayer.Enums;
-using System.Transactions;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity.Core;
 using System.Linq;
+using System.Transactions;
 using AutoMapper.QueryableExtensions;
 using Lorvomex.PL.Common.eArchive.DTO;
 using Microsoft.Extensions.Logging.Abstractions;
 using PrilaDex.FK.Api.BusinessLayer.DTO;
+using PrilaDex.FK.Api.BusinessLayer.Enums;
+using PrilaDex.FK.Api.DAL.Entities;
 using PrilaDex.FK.Api.DAL.Repositories;
 using PrilaDex.FK.Api.Interfaces.Models;
 using Xunit;
@@ -96,7 +96,7 @@ namespace PrilaDex.FK.Api.DAL.Tests.Documents
             Assert.Same(error, log.Errors[0].Error);
             Assert.Equal("Błąd w ReadTemplateIdsAndNames: " + error.Message, log.Errors[0].Text);
         }
-    
+
         [Fact]
         public void DocumentDefinition_SalesCodeIsSale_PurchaseCodeIsPurchase()
         {
