@@ -51,8 +51,10 @@ namespace PrilaDex.FK.Api.DAL.Tests.BillingPlans
             };
 
             Assert.True(single("201-2-28"));
+            Assert.True(single("201-*-28"));
             Assert.False(single("201-2"));
             Assert.True(list(new[] { "201-2-28" }));
+            Assert.True(list(new[] { "201-*-28" }));
             Assert.False(list(new[] { "201-2-28", "201-2" }));
         }
 

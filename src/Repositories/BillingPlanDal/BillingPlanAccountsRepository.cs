@@ -42,9 +42,9 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
 
                         continue;
                     }
-                    // Each later segment matches either its own text or "0". "201-*-02" becomes
-                    // "201-(*|0)-(02|0)-", so the "*" is kept inside the regex and is not escaped.
-                    pattern += $"({a}|0)-";
+                    // Each later segment matches either its own text or "0", and a "*" in it stands
+                    // for any text: "201-*-02" becomes "201-(.*|0)-(02|0)-".
+                    pattern += $"({Regex.Escape(a).Replace(@"\*", ".*")}|0)-";
                 }
 
                 // The database filter is only a substring test on the synthetic segment. The exact
@@ -157,7 +157,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
                             pattern = a + "-";
                             continue;
                         }
-                        pattern += $"({a}|0)-";
+                        pattern += $"({Regex.Escape(a).Replace(@"\*", ".*")}|0)-";
                     }
                     
                     // Anchored as in the single-account overload, so the pattern must cover the
