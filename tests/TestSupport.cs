@@ -5,6 +5,7 @@ using System.Data.Entity.Infrastructure;
 using System.Data.Entity.SqlServer;
 using System.Data.SqlClient;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using AutoMapper;
 using PrilaDex.Common.SQL.DAL;
 using PrilaDex.FK.Api.DAL;
@@ -43,6 +44,10 @@ namespace PrilaDex.FK.Api.DAL.Tests
             BaseDbContext.ConnectionString = "Server=localhost;Database=FK;Integrated Security=true;Connect Timeout=1";
             return true;
         });
+
+        /// <summary>Sets EF up before any test touches it (FakeServer's interceptor among them).</summary>
+        [ModuleInitializer]
+        internal static void Initialize() => UseOfflineSqlServer();
 
         /// <summary>Sets EF up once for the test process.</summary>
         public static void UseOfflineSqlServer()

@@ -21,6 +21,7 @@ namespace PrilaDex.FK.Api.DAL.AutoMapper
                 .ForMember(dest => dest.JpkMarkerPD, opt => opt.MapFrom(src => src.znacznikJpkPd))
                 .ForMember(dest => dest.Note, opt => opt.MapFrom(src => src.notatka))
                 .ForMember(dest => dest.IsImportantNote, opt => opt.MapFrom(src => src.waznaNotatka == 0 ? false : true))
+                .ForMember(dest => dest.Inherited, opt => opt.MapFrom(src => src.odziedziczony==1))
                 .ReverseMap()
                 .ForMember(dest => dest.waznaNotatka, opt => opt.MapFrom(src => src.IsImportantNote ? 1 : 0))
                 .ForMember(dest => dest.odziedziczony, opt => opt.MapFrom(src => src.Inherited ? 1 : 0));

@@ -1,6 +1,8 @@
 using System.Data.Entity;
 using System.Data.Entity.Infrastructure.Interception;
 using System.Data.SqlClient;
+using System;
+using System.Globalization;
 using System.Text;
 using PrilaDex.App.Interfaces.DynamicDataAccess;
 using PrilaDex.Common.SQL.DAL;
@@ -61,8 +63,11 @@ namespace PrilaDex.FK.Api.DAL.DbInterceptors
 											foreach (System.Data.DataColumn c in dt.Columns)
 											{
 												// Values are embedded as quote-escaped Unicode
-												// literals, one per column in Ordinal order.
-												sb.AppendFormat("{0}N'{1}'", c.Ordinal == 0 ? "" : ",", r[c].ToString().Replace("'", "''"));
+												// literals in the invariant culture (dates as
+												// ISO 8601, nulls as NULL), one per column in
+												// Ordinal order.
+												var value = r[c] is DateTime d ? d.ToString("yyyy-MM-ddTHH:mm:ss.fff", CultureInfo.InvariantCulture) : Convert.ToString(r[c], CultureInfo.InvariantCulture);
+												sb.AppendFormat("{0}{1}", c.Ordinal == 0 ? "" : ",", r.IsNull(c) ? "NULL" : "N'" + value.Replace("'", "''") + "'");
 											}
 											sb.AppendLine(");");
 										}

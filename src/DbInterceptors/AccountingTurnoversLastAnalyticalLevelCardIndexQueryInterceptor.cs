@@ -1,6 +1,8 @@
 using System.Data.Entity;
 using System.Data.Entity.Infrastructure.Interception;
 using System.Data.SqlClient;
+using System;
+using System.Globalization;
 using System.Text;
 using PrilaDex.App.Interfaces.DynamicDataAccess;
 using PrilaDex.Common.SQL.DAL;
@@ -67,11 +69,13 @@ namespace PrilaDex.FK.Api.DAL.DbInterceptors
 
 									        foreach (System.Data.DataColumn c in dt.Columns)
 									        {
-												// Every cell is written as an N'' string literal
-												// with quotes doubled, so O'Brien becomes
-												// N'O''Brien' and the server converts it to the
-												// column type.
-												sb.AppendFormat("{0}N'{1}'", c.Ordinal == 0 ? "" : ",", r[c].ToString().Replace("'", "''"));
+												// Every cell but a null one (NULL) is written as
+												// an N'' string literal with quotes doubled, so
+												// O'Brien becomes N'O''Brien', in the invariant
+												// culture (dates as ISO 8601), and the server
+												// converts it to the column type.
+												var value = r[c] is DateTime d ? d.ToString("yyyy-MM-ddTHH:mm:ss.fff", CultureInfo.InvariantCulture) : Convert.ToString(r[c], CultureInfo.InvariantCulture);
+												sb.AppendFormat("{0}{1}", c.Ordinal == 0 ? "" : ",", r.IsNull(c) ? "NULL" : "N'" + value.Replace("'", "''") + "'");
 									        }
 									        sb.AppendLine(");");
 								        }

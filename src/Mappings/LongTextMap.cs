@@ -17,8 +17,7 @@ namespace PrilaDex.FK.Api.DAL.Mappings
             // column below, so renaming a property does not change the column it reads.
             ToTable("AMText", "FK");
 
-            HasKey(x => x.Id);
-            HasKey(x => x.YearId);
+            HasKey(x => new { x.Id, x.YearId });
 
             // Column names are the database names and must match the table exactly.
             Property(x => x.Id).HasColumnName("id");

@@ -14,8 +14,7 @@ namespace PrilaDex.FK.Api.DAL.Mappings
         internal PolaDeklMap()
         {
             ToTable("POLADEKL", "FK");
-            HasKey(r => r.ID);
-            HasKey(r => r.Idx);
+            HasKey(r => new { r.ID, r.Idx });
 
             // Every declaration field must belong to one declaration through IdDekl. The
             // declaration exposes its fields through PolaDekls.

@@ -92,6 +92,16 @@ namespace PrilaDex.FK.Api.DAL.Tests.Accounts
         }
 
         [Fact]
+        public void AccountMarkers_ReadThroughTheDalProfile_KeepTheInheritedFlagWhenWrittenBack()
+        {
+            var mapper = new global::AutoMapper.MapperConfiguration(cfg => cfg.AddProfile<PrilaDex.FK.Api.DAL.AutoMapper.DALAutoMapperProfile>()).CreateMapper();
+
+            var dto = mapper.Map<PrilaDex.FK.Api.Interfaces.DTO.AccountMarkersDTO>(new ZnacznikiKonta { odziedziczony = 1 });
+
+            Assert.Equal(1, mapper.Map<ZnacznikiKonta>(dto).odziedziczony);
+        }
+
+        [Fact]
         public void ABCDTypes_AreAToDWithIds1To4()
         {
             var types = new ABCDTypeRepository().ReadAllABCDType();

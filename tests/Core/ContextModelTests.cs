@@ -32,6 +32,19 @@ namespace PrilaDex.FK.Api.DAL.Tests.Core
             }
         }
 
+        [Theory]
+        [InlineData("LongText", "Id YearId")]
+        [InlineData("PolaDekl", "ID Idx")]
+        public void FkApiDbContext_KeysTheEntitiesOnAllTheirKeyColumns(string entity, string keys)
+        {
+            using (var context = new FkApiDbContext())
+            {
+                var type = ((IObjectContextAdapter)context).ObjectContext.MetadataWorkspace
+                    .GetItems<System.Data.Entity.Core.Metadata.Edm.EntityType>(System.Data.Entity.Core.Metadata.Edm.DataSpace.CSpace).Single(t => t.Name == entity);
+                Assert.Equal(keys, string.Join(" ", type.KeyMembers.Select(m => m.Name)));
+            }
+        }
+
         [Fact]
         public void AccountancyDbContext_BuildsModelAndTranslatesQueryToItsTable()
         {
