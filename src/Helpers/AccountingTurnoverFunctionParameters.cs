@@ -107,7 +107,7 @@ namespace PrilaDex.FK.Api.DAL.Helpers
                 new ObjectParameter("treeMode", 0),
                 new ObjectParameter("kind", accountingTurnoverParameters.Kind.Value),
                 new ObjectParameter("periodFrom", accountingTurnoverParameters.PeriodFrom.Value.ToString("yyyy-MM-dd")),
-                new ObjectParameter("periodTo", accountingTurnoverParameters.PeriodTo.Value.AddMonths(1).AddDays(-1).ToString("yyyy-MM-dd")),
+                new ObjectParameter("periodTo", accountingTurnoverParameters.PeriodTo.Value.AddDays(1 - accountingTurnoverParameters.PeriodTo.Value.Day).AddMonths(1).AddDays(-1).ToString("yyyy-MM-dd")),
                 new ObjectParameter("buffer", Convert.ToInt32(accountingTurnoverParameters.Buffer.Value)),
                 new ObjectParameter("includeBO", Convert.ToInt32(accountingTurnoverParameters.IncludeBO.Value)),
                 new ObjectParameter("yearEndTransfer", Convert.ToInt32(accountingTurnoverParameters.YearEndTransfer.Value)),

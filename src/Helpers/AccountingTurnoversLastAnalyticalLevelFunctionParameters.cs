@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Entity.Core.Objects;
+using System.Data.SqlClient;
 using System.Linq;
 using PrilaDex.App.Interfaces;
 using PrilaDex.FK.Api.Interfaces;
@@ -92,13 +93,17 @@ namespace PrilaDex.FK.Api.DAL.Helpers
                 tableValuedParameters.AcceptChanges();
             }
 
-            // Unlike the row dates, this periodTo is the first of the next month minus a day. That
-            // is the month end only when PeriodTo falls on the 1st; 2023-02-10 gives 2023-03-09.
+            // The account table goes first, as for the turnovers card index; periodTo is the last
+            // day of PeriodTo's month, as in the rows, so 2023-02-10 gives 2023-02-28.
             this.parameters = new object[]
             {
+                new SqlParameter()
+                {
+                  SqlDbType = SqlDbType.Structured, Direction = ParameterDirection.Input, ParameterName = "params", TypeName = "[FK].[AccountingTurnoversViewParametersType]", Value = tableValuedParameters
+                },
                 new ObjectParameter("kind", accountingTurnoversLastAnalyticalLevelParameters.Kind.Value),
                 new ObjectParameter("periodFrom", accountingTurnoversLastAnalyticalLevelParameters.PeriodFrom.Value.ToString("yyyy-MM-dd")),
-                new ObjectParameter("periodTo", accountingTurnoversLastAnalyticalLevelParameters.PeriodTo.Value.AddMonths(1).AddDays(-1).ToString("yyyy-MM-dd")),
+                new ObjectParameter("periodTo", accountingTurnoversLastAnalyticalLevelParameters.PeriodTo.Value.AddDays(1 - accountingTurnoversLastAnalyticalLevelParameters.PeriodTo.Value.Day).AddMonths(1).AddDays(-1).ToString("yyyy-MM-dd")),
                 new ObjectParameter("buffer", Convert.ToInt32(accountingTurnoversLastAnalyticalLevelParameters.Buffer.Value)),
                 new ObjectParameter("includeBO", Convert.ToInt32(accountingTurnoversLastAnalyticalLevelParameters.IncludeBO.Value)),
                 new ObjectParameter("yearEndTransfer", Convert.ToInt32(accountingTurnoversLastAnalyticalLevelParameters.YearEndTransfer.Value)),

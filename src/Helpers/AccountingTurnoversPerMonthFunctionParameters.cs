@@ -19,8 +19,8 @@ namespace PrilaDex.FK.Api.DAL.Helpers
         }
 
         /// <summary>
-        /// The account string is split on '-'. Only the first six positions that parse as integers
-        /// are kept, in order, so a wildcard position is skipped and later positions shift left.
+        /// The account string is split on '-'. The first six positions keep their places; one that
+        /// does not parse as an integer (a wildcard) gives 0 there, as an unfilled one does.
         /// </summary>
         public void Initialize(AccountingTurnoverPerMonthParameters accountingTurnoverPerMonthParameters)
         {
@@ -29,9 +29,9 @@ namespace PrilaDex.FK.Api.DAL.Helpers
 
             for (int i = 0; i < accountPositions.Count; i++)
             {
-                if (i < maxAccountPositions && int.TryParse(accountPositions[i], out int position))
+                if (i < maxAccountPositions)
                 {
-                    resultPositions.Add(position);
+                    resultPositions.Add(int.TryParse(accountPositions[i], out int position) ? position : 0);
                 }
             }
 
@@ -45,7 +45,7 @@ namespace PrilaDex.FK.Api.DAL.Helpers
             {
                 new ObjectParameter("yearId", dateProvider.GetCurrentYearId()),
                 new ObjectParameter("periodFrom", accountingTurnoverPerMonthParameters.PeriodFrom.Value.ToString("yyyy-MM-dd")),
-                new ObjectParameter("periodTo", accountingTurnoverPerMonthParameters.PeriodTo.Value.AddMonths(1).AddDays(-1).ToString("yyyy-MM-dd")),
+                new ObjectParameter("periodTo", accountingTurnoverPerMonthParameters.PeriodTo.Value.AddDays(1 - accountingTurnoverPerMonthParameters.PeriodTo.Value.Day).AddMonths(1).AddDays(-1).ToString("yyyy-MM-dd")),
                 new ObjectParameter("currency", accountingTurnoverPerMonthParameters.EXTCurrency.Value),
                 new ObjectParameter("buffer", accountingTurnoverPerMonthParameters.Buffer.Value ? 1 : 0),
                 new ObjectParameter("includeBO", accountingTurnoverPerMonthParameters.IncludeBO.Value ? 1 : 0),

@@ -35,10 +35,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
         public IQueryable<AccountingRecordsCardIndexDTO> ReadAll<T>()
         {
-            using (var ctx = new FkApiDbContext())
-            { 
-                return ctx.Set<AccountingRecordsCardIndexDTO>();
-            }
+            return new FkApiDbContext().Set<AccountingRecordsCardIndexDTO>();
         }
 
         public bool UpdateAccountingRecordParametersSettings(XDocument accountingRecordParameters)

@@ -27,10 +27,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
         public IQueryable<AccountingTurnoversCardIndexDTO> ReadAll<T>()
         {
-            using (var dbContext = new FkApiDbContext())
-            {
-                return dbContext.Set<AccountingTurnoversCardIndexDTO>();
-            }
+            return new FkApiDbContext().Set<AccountingTurnoversCardIndexDTO>();
         }
 
         public void UpdateAccountingTurnoverParametersViewSettings(AccountingTurnoverParametersViewSettings settings)
@@ -49,7 +46,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                 isCurrentUser = true;
                 using (var dbContext = new FkApiDbContext())
                 {
-                    dbContext.Database.ExecuteSqlCommand(@"UPDATE Common.UserSettings SET value = REPLACE(value,'<IsCurrentUser>true</IsCurrentUser>','<IsCurrentUser>false</IsCurrentUser>') WHERE settingKey = 'AccountingRecordParametersSettings' AND userId != @userId",
+                    dbContext.Database.ExecuteSqlCommand(@"UPDATE Common.UserSettings SET value = REPLACE(value,'<IsCurrentUser>true</IsCurrentUser>','<IsCurrentUser>false</IsCurrentUser>') WHERE settingKey = 'AccountingTurnoverParametersSettings' AND userId != @userId",
                         new SqlParameter("@userId", loginService.CurrentUser.Id));
                
                 }

@@ -166,10 +166,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
         public IQueryable<AccountingTurnoversLastAnalyticalLevelCardIndexDTO> ReadAll<T>()
         {
-            using (var dbContext = new FkApiDbContext())
-            {
-                return dbContext.Set<AccountingTurnoversLastAnalyticalLevelCardIndexDTO>();
-            }
+            return new FkApiDbContext().Set<AccountingTurnoversLastAnalyticalLevelCardIndexDTO>();
         }
 
         public List<AccountingTurnoversLastAnalyticalLevelCardIndexDTO> ReadTurnoversLastAnalyticalLevelSummaryFor(

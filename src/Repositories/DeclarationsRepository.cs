@@ -28,13 +28,12 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                 new System.Data.SqlClient.SqlParameter("@declarationPeriod", Convert.ToDateTime(declarationPeriod))).FirstOrDefault()) > 0;
         }
         /// <summary>
-        /// The returned query belongs to a context that is disposed on return, so it can't be
-        /// enumerated after this method ends.
+        /// The returned query keeps its context open, so the caller can enumerate it after this
+        /// method ends.
         /// </summary>
         public IQueryable<DeclarationsCardIndexDTO> ReadAll<T>()
         {
-            using (var context = new FkApiDbContext())
-                return context.Set<DeclarationsCardIndexDTO>();
+            return new FkApiDbContext().Set<DeclarationsCardIndexDTO>();
         }
         public Declaration GetDeclaration(int declarationId)
         {

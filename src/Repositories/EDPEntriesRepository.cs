@@ -93,10 +93,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
         public IQueryable<EDPEntryDTO> ReadAll<T>()
         {
-            using (var context = new FkApiDbContext())
-            {
-                return context.EDPEntries;
-            }
+            return new FkApiDbContext().EDPEntries;
         }
 
         /// <summary>

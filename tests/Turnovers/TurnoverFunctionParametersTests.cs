@@ -29,39 +29,43 @@ namespace PrilaDex.FK.Api.DAL.Tests.Turnovers
             Assert.Equal("67", rows[2][7]);
             Assert.Equal(new (string, object)[]
             {
-                ("treeMode", 0), ("kind", "Aktywne"), ("periodFrom", "2024-01-01"), ("periodTo", "2024-03-09"),
+                ("treeMode", 0), ("kind", "Aktywne"), ("periodFrom", "2024-01-01"), ("periodTo", "2024-02-29"),
                 ("buffer", 1), ("includeBO", 0), ("yearEndTransfer", 1), ("currency", "EUR")
             }, Params.NamesAndValues(parameters.Skip(1)));
         }
 
         [Fact]
-        public void LastAnalyticalLevel_OptionsForAllCurrenciesAndTheWindow()
+        public void LastAnalyticalLevel_TheAccountTableThenOptionsForAllCurrenciesAndTheWindow()
         {
             var p = new AccountingTurnoversLastAnalyticalLevelParameters();
             p.Account.Value = "201";
             p.Kind.Value = "Wszystkie";
             p.PeriodFrom.Value = new DateTime(2024, 3, 1);
-            p.PeriodTo.Value = new DateTime(2024, 3, 1);
+            p.PeriodTo.Value = new DateTime(2024, 3, 10);
             p.IncludeBO.Value = true;
             var functionParameters = new AccountingTurnoversLastAnalyticalLevelFunctionParameters(year);
 
             functionParameters.Initialize(p, new Window("w9"));
 
+            var parameters = functionParameters.GetSqlFunctionParameters();
+            var table = (SqlParameter)parameters[0];
+            Assert.Equal((SqlDbType.Structured, "params"), (table.SqlDbType, table.ParameterName));
+            Assert.Equal(new object[] { "7", "201", "201", "0", "0", "0", "0", "0", "False", "2024-03-01T00:00:00Z", "2024-03-31T00:00:00Z" }, ((DataTable)table.Value).Rows[0].ItemArray);
             Assert.Equal(new (string, object)[]
             {
                 ("kind", "Wszystkie"), ("periodFrom", "2024-03-01"), ("periodTo", "2024-03-31"), ("buffer", 0), ("includeBO", 1),
                 ("yearEndTransfer", 0), ("includeOffBalanceAccounts", 0), ("currency", "Wszystkie"), ("uniqueId", "w9")
-            }, Params.NamesAndValues(functionParameters.GetSqlFunctionParameters()));
+            }, Params.NamesAndValues(parameters.Skip(1)));
         }
 
         [Fact]
-        public void PerMonth_KeepsTheNumericPositionsOfTheAccount_PaddedToSix()
+        public void PerMonth_KeepsThePlacesOfTheAccountPositions_AWildcardAndTheRestAre0()
         {
             var p = new AccountingTurnoverPerMonthParameters();
             p.Account.Value = "201-*-3";
             p.EXTCurrency.Value = "zł";
             p.PeriodFrom.Value = new DateTime(2024, 1, 1);
-            p.PeriodTo.Value = new DateTime(2024, 12, 1);
+            p.PeriodTo.Value = new DateTime(2024, 12, 10);
             p.Buffer.Value = true;
             var functionParameters = new AccountingTurnoversPerMonthFunctionParameters(year);
 
@@ -70,7 +74,7 @@ namespace PrilaDex.FK.Api.DAL.Tests.Turnovers
             Assert.Equal(new (string, object)[]
             {
                 ("yearId", (short)7), ("periodFrom", "2024-01-01"), ("periodTo", "2024-12-31"), ("currency", "zł"), ("buffer", 1), ("includeBO", 0),
-                ("yearEndTransfer", 0), ("position0", 201), ("position1", 3), ("position2", 0), ("position3", 0), ("position4", 0), ("position5", 0)
+                ("yearEndTransfer", 0), ("position0", 201), ("position1", 0), ("position2", 3), ("position3", 0), ("position4", 0), ("position5", 0)
             }, Params.NamesAndValues(functionParameters.GetSqlFunctionParameters()));
         }
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Data.SqlClient;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
@@ -59,16 +60,21 @@ namespace PrilaDex.FK.Api.DAL.Tests.Turnovers
         }
 
         [Fact]
-        public void CurrentUserParameters_StayAsTheyAre_ElseOtherUsersAreClearedInTheDatabase()
+        public void CurrentUserParameters_StayAsTheyAre_ElseOtherUsersTurnoverSettingsAreClearedInTheDatabase()
         {
             var repository = new AccountingTurnoversCardIndexRepository(login, settings);
 
             var current = (XElement)repository.updateCurrentUser("<Settings><IsCurrentUser>true</IsCurrentUser><Account>201</Account></Settings>");
 
             Assert.Equal(("True", "201"), (current.Element("IsCurrentUser").Value, current.Element("Account").Value));
-            var noServer = Assert.ThrowsAny<Exception>(() => repository.updateCurrentUser("<Settings><IsCurrentUser>false</IsCurrentUser></Settings>"));
-            Assert.IsType<SqlException>(noServer.GetBaseException());
+            using (new System.Transactions.TransactionScope())
+            using (var server = FakeServer.Start())
+            {
+                repository.updateCurrentUser("<Settings><IsCurrentUser>false</IsCurrentUser></Settings>");
+                Assert.Contains("WHERE settingKey = 'AccountingTurnoverParametersSettings' AND userId != @userId", server.Commands.Single().Text);
+            }
         }
+
 
         private AccountingTurnoversTreeCardIndexRepository Tree(string kind, Timeouts timeouts)
         {
