@@ -43,7 +43,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         {
             using (var dbContext = new FkApiDbContext())
             {
-                var sql = @"DELETE FROM FK.AMText WHERE idExt = @idExt";
+                var sql = @"DELETE FROM FK.AMText WHERE idExt = @idExt AND typ=15";
 
                 var parameter = new SqlParameter("@idExt", notesDTO.idExt);
 

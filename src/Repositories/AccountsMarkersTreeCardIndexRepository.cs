@@ -363,14 +363,14 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                     continue;
                 }
 
-                // A kept mask with its '*' removed covers any account that starts with it. For
-                // example, with "201*" kept, "201-1" is dropped, and a plain "201" also covers
-                // "201-1".
-                if (!cutList.Any(x => account.StartsWith(x.Replace("*", ""))))
+                // A kept mask with its '*' removed covers any account that starts with it up to a
+                // '-'. For example, with "201*" kept, "201-1" is dropped, and a plain "201" also
+                // covers "201-1", but not "2015" or "201*".
+                if (!cutList.Any(x => (account + "-").StartsWith(x.Replace("*", "") + "-")))
                 { // якщо на головку конто вже є повне розкриття то ігноруємо конто, бо воно буде покрите розкриттям
-                    // Here '*' acts as a wildcard inside the kept mask, anchored only at the
-                    // start. For example, "2*-1" covers "201-1-5".
-                    if (!cutList.Any(x => Regex.IsMatch(account, "^" + Regex.Escape(x).Replace(@"\*", ".*"))))
+                    // Here '*' acts as a wildcard inside the kept mask, anchored at the start and
+                    // ending at a '-' or the end. For example, "2*-1" covers "201-1-5".
+                    if (!cutList.Any(x => Regex.IsMatch(account, "^" + Regex.Escape(x).Replace(@"\*", ".*") + "(-|$)")))
                     { // пошук від 'A*' до 'A' 
                         cutList.Add(account);
                     }

@@ -262,8 +262,8 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 						new SqlParameter("@type", type)
 					};
 
-					// Single on a TOP 1 result throws when no row exists. The catch turns that,
-					// and any other failure, into null.
+					// Single on a TOP 1 result throws when no row exists. The catch turns that
+					// into null; any other failure goes on to the caller.
 					var synt = dbContext.Database
 							.SqlQuery<int>(@"SELECT TOP 1 [synt] FROM FK.KontaSpec WHERE typ=@type AND rokId=@yearId", parameters.ToArray())
 							.Single();
@@ -271,7 +271,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 					return synt;
 				}
 			}
-			catch (Exception)
+			catch (InvalidOperationException)
 			{
 				return null;
 			}
@@ -346,10 +346,10 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 					var typ = GetPlanKontTypProperty4Level(accountLevel, itemExpression);
 					if (typ != null)
 					{
-						// A level value only counts when that level's type is below 0. The bitwise
-						// And/Or on bool expressions are evaluated without short-circuit, which is
-						// harmless for query translation.
-						tmpExp = Expression.And(tmpExp, Expression.LessThan(typ, Expression.Constant(0)));
+						// A level value only counts when that level's type is below 1 (an ordinary
+						// level is 0). The bitwise And/Or on bool expressions are evaluated without
+						// short-circuit, which is harmless for query translation.
+						tmpExp = Expression.And(tmpExp, Expression.LessThan(typ, Expression.Constant(1)));
 					}
 					// Alternatively, the level matches when its type is one of the dictionary
 					// element kinds whose Order fits this mask. Masks are keyed by their raw text,

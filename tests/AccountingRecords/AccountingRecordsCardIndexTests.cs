@@ -76,5 +76,24 @@ namespace PrilaDex.FK.Api.DAL.Tests.AccountingRecords
                 changer.AssignFeatures(new long[] { 1 });
             }
         }
+
+        [Fact]
+        public void RecordNotes_AreWrittenAndDeletedAsType15OfTheRecordOnly()
+        {
+            var notes = new AccountingRecordsRepositoryNote();
+            var note = new NotesDTO { rokId = 7, typ = 15, idExt = 42, pole = 1, dane = "note" };
+
+            using (new System.Transactions.TransactionScope())
+            using (var server = FakeServer.Start())
+            {
+                notes.CreateNote(note);
+                notes.UpdateNote(note);
+                notes.DeleteNote(note);
+
+                Assert.Equal((short)15, server.Commands[0].Parameters["@typ"]);
+                Assert.EndsWith("WHERE idExt = @idExt AND typ=15", server.Commands[1].Text);
+                Assert.Equal(("DELETE FROM FK.AMText WHERE idExt = @idExt AND typ=15", 42), (server.Commands[2].Text, server.Commands[2].Parameters["@idExt"]));
+            }
+        }
     }
 }

@@ -59,7 +59,7 @@ namespace PrilaDex.FK.Api.DAL.Tests.Accounts
         public void MarkersTree_MainRows_DropTheMasksThatAShorterKeptMaskCovers()
         {
             var parameters = new AccountsMarkersParameters();
-            parameters.Account.Value = "201-1;201*;300";
+            parameters.Account.Value = "201-1;201*;300;201;3005";
             var host = new Host();
 
             using (var context = new FkApiDbContext())
@@ -68,7 +68,7 @@ namespace PrilaDex.FK.Api.DAL.Tests.Accounts
                 Assert.Empty(new AccountsMarkersTreeCardIndexRepository(context, host, null, new MetadataFactory(), host, null).ReadMainRows(parameters));
 
                 var table = (System.Data.DataTable)server.Commands.Single().Parameters["@params"];
-                Assert.Equal(new[] { "201*", "300" }, table.Rows.Cast<System.Data.DataRow>().Select(r => (string)r["account"]));
+                Assert.Equal(new[] { "201", "201*", "300", "3005" }, table.Rows.Cast<System.Data.DataRow>().Select(r => (string)r["account"]));
             }
         }
 

@@ -30,9 +30,10 @@ namespace PrilaDex.FK.Api.DAL.Tests.Accounts
 
             Func<string, AccountsPlanDTO, bool> covers = (mask, a) => filter.CreateExpressionOnMask(5, mask).Compile()(a);
 
-            // A number pins the level; an analytic level counts only when its type is below 0.
+            // A number pins the level; an analytic level counts only when its type is below 1.
             Assert.True(covers("201-1", Account(5, 201, 1, -1)));
-            Assert.False(covers("201-1", Account(5, 201, 1, 0)));
+            Assert.True(covers("201-1", Account(5, 201, 1, 0)));
+            Assert.False(covers("201-1", Account(5, 201, 1, 3)));
             Assert.False(covers("201-1", Account(5, 201, 2, -1)));
             Assert.False(covers("201-1", Account(4, 201, 1, -1)));
             // Leading zeros of the synthetic go; '*' or an empty segment leaves a level free.
