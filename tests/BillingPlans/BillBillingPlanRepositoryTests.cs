@@ -63,6 +63,23 @@ namespace PrilaDex.FK.Api.DAL.Tests.BillingPlans
             Assert.Contains(nameof(BillBillingPlanRepository.BillInstallmentPeriod) + "s", released.StackTrace);
         }
 
+        [Fact]
+        public void APlanBilledOnAnyDayOfTheMonth_MarksTheMonthsRowsWithTheDocument()
+        {
+            using (new System.Transactions.TransactionScope())
+            using (var server = FakeServer.Start())
+            {
+                server.Tables.Enqueue(FakeServer.Table("dokTworz kwotaTworz id strona zapisTworzSynt zapisTworzPoz1 zapisTworzPoz2 zapisTworzPoz3 zapisTworzPoz4 zapisTworzPoz5 data kwota tresc dokRozliczId dokRozliczRokId zapisRozliczIdDlaRozliczen dokRozliczBufor zapisRozliczSynt zapisRozliczPoz1 zapisRozliczPoz2 zapisRozliczPoz3 zapisRozliczPoz4 zapisRozliczPoz5 korekta stan uwagi dokTworzId dokTworzRokId zapisTworzIdDlaRozliczen dokTworzBufor",
+                    new object[] { "PK 1", 100d, 1, (short)0, 640, 1, 0, 0, 0, 0, Plans.March, 100d, "Rata", 0, (short)0, 0, (byte)0, 402, 1, 3, 0, 0, 0, false, (byte)0, "", 12, (short)5, 7, (byte)0 }));
+
+                Record.Exception(() => Repository().BillInstallmentPeriod(new List<BillingPlanId> { Plans.Plan().BillingPlanId }, Plans.March.AddDays(14), "RMK 03", new DocumentDefinitionDTO()));
+
+                var update = server.Commands[server.Commands.Count - 1];
+                Assert.StartsWith("UPDATE [FK].[rozliczeniaMiedzyokr]", update.Text);
+                Assert.Equal("20240301", update.Parameters["p3"]);
+            }
+        }
+
         private class AllowAll : ICheckErrorsService
         {
             public bool AllowContinue(IList<string> errors, IList<string> warnings, string title) => true;

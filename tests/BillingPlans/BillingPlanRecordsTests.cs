@@ -27,6 +27,7 @@ namespace PrilaDex.FK.Api.DAL.Tests.BillingPlans
             Assert.False(accounts.CheckIfAccountExists((AccountIdentifier)null, 5));
             Assert.False(accounts.CheckIfAccountExists(new AccountIdentifier { Number = " " }, 5));
             Assert.False(accounts.CheckIfAccountExists(new List<AccountIdentifier> { new AccountIdentifier { Number = "640" }, null }, 5));
+            Assert.False(accounts.CheckIfAccountExists(new List<AccountIdentifier> { new AccountIdentifier { Number = "640" }, new AccountIdentifier() }, 5));
         }
 
         [Fact]

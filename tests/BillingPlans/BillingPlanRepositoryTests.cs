@@ -78,10 +78,11 @@ namespace PrilaDex.FK.Api.DAL.Tests.BillingPlans
 
         [Theory]
         [InlineData("401", true)]
-        [InlineData("1402", true)]
+        [InlineData("1402", false)]
+        [InlineData("4010", false)]
         [InlineData("301", false)]
         [InlineData("40", false)]
-        public void Is4xxAccountNumber_IsAFourAndTwoDigitsAnywhereInTheNumber(string number, bool is4xx)
+        public void Is4xxAccountNumber_IsAFourAndTwoDigitsAndNothingElse(string number, bool is4xx)
         {
             Assert.Equal(is4xx, Repositories.BillingPlanDal.Consts.Is4xxAccountNumber(number));
         }

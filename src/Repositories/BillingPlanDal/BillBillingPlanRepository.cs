@@ -129,10 +129,11 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
                         // become splits of that position, numbered from 2 upward.
                         foreach (var group in duplicates.ToLookup(x => new { x.dokTworzRokId, x.dokTworzId, x.zapisTworzIdDlaRozliczen }))
                         {
-                            // The document header amount is the running total of kwotaTworz over
-                            // every row read. It is accumulated for both plan kinds before the
+                            // The document header amount is the running total of kwotaTworz, the
+                            // group's total that every row of the group repeats, so it is taken
+                            // once a group. It is accumulated for both plan kinds before the
                             // header is written.
-                            periodSaldoFrom += group.Sum(x => x.kwotaTworz);
+                            periodSaldoFrom += group.First().kwotaTworz;
 
                             //SALDO OPEN
                             pozycja++;
@@ -239,7 +240,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
                         // position counter.
                         foreach (var group in duplicatesWithEmpty.ToLookup(x => new { x.BillingPlanId }))
                         {
-                            periodSaldoFrom += group.Sum(x => x.kwotaTworz);
+                            periodSaldoFrom += group.First().kwotaTworz;
 
                             //SALDO OPEN
                             pozycja++;
@@ -369,7 +370,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
                     var dokRozliczId = Convert.ToInt64(dok[@"id"]);
                     var dokRozliczRokId = dateProvider.GetCurrentYearId();
 
-                    UpdateBillingPlanTablesWithBillingDocument(installmentPeriod, billingIdsWithDocs, dokRozliczId, dokRozliczRokId, dbContext, billingIdsWithoutDocs);
+                    UpdateBillingPlanTablesWithBillingDocument(periodStart, billingIdsWithDocs, dokRozliczId, dokRozliczRokId, dbContext, billingIdsWithoutDocs);
 
                     return updateResult;
                 }
@@ -572,8 +573,8 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
             dok.Zapis[@"rozbicie"] = 0;
 
             int idDlaRozliczen = 0;
-            // The regex matches "4" followed by two digits anywhere in the text, so 400 and 1400
-            // both match.
+            // The regex matches a "4" followed by two digits and nothing else, so 400 matches and
+            // 1400 or 4000 don't.
             bool huj = Consts.Is4xxAccountNumber(syntRozlicz.ToString());
             if (stronaTworz == Consts.HaveSide)
             {
@@ -685,7 +686,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
 
             public static bool Is4xxAccountNumber(string number)
             {
-                Regex rx = new Regex("4\\d{2}");
+                Regex rx = new Regex("^4\\d{2}$");
                 return rx.IsMatch(number);
             }
         }

@@ -121,8 +121,9 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
 
         public bool CheckIfAccountExists(List<AccountIdentifier> accounts, short yearId)
         {
-            // A single null entry makes the whole list fail. An empty list returns true.
-            if (accounts.Any(x => x == null))
+            // A single null entry, or one with a null or blank number as in the single overload,
+            // makes the whole list fail. An empty list returns true.
+            if (accounts.Any(x => string.IsNullOrWhiteSpace(x?.Number)))
             {
                 return false;
             }

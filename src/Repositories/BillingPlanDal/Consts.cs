@@ -6,9 +6,9 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
     {
         public static bool Is4xxAccountNumber( string number )
         {
-            // The pattern has no anchors, so a 4 followed by two digits anywhere matches: "401"
-            // and "1402" both pass, and a null number throws.
-            var regex = "4\\d{2}";
+            // The pattern is anchored, so only a 4 followed by two digits matches: "401" passes,
+            // "1402" and "4010" don't, and a null number throws.
+            var regex = "^4\\d{2}$";
             return Regex.IsMatch( number, regex );
         }
 
