@@ -271,9 +271,9 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                     case ECurrencyTable.NBPA:
                         return rates;
                     case ECurrencyTable.NBPB:
-                        return rates.Where(q => q.IsNBPACurrencyRate).ToList();
-                    case ECurrencyTable.NBPC:
                         return rates.Where(q => q.IsNBPBCurrencyRate).ToList();
+                    case ECurrencyTable.NBPC:
+                        return rates.Where(q => q.IsNBPCCurrencyRate).ToList();
                     // Any table value not listed here throws instead of returning an unfiltered
                     // list.
                     default:

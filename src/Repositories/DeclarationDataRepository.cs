@@ -66,14 +66,14 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         }
 
         /// <summary>
-        /// Unlike the read and update methods, this deletes every FK.AMText row with the idExt,
-        /// whatever its typ.
+        /// Like the read and update methods, this deletes only the FK.AMText rows of the idExt
+        /// whose typ is 86.
         /// </summary>
         public void DeleteDeclarationNote(NotesDTO notesDTO)
         {
             using (var context = new FkApiDbContext())
             {
-                string query = "DELETE FROM FK.AMText WHERE idExt = @idExt";
+                string query = "DELETE FROM FK.AMText WHERE idExt = @idExt AND typ=86";
                 var parameterIdExt = new System.Data.SqlClient.SqlParameter("@idExt", notesDTO.idExt);
 
                 context.Database.ExecuteSqlCommand(query, parameterIdExt);

@@ -85,10 +85,10 @@ namespace PrilaDex.FK.Api.DAL.Repositories
     /// <param name="year">rok</param>
     public void RestoreDefaultValues(int year)
     {
-      foreach (var record in this.ReadAllByYear(year))
+      foreach (var record in this.ReadAllByYear(year).Where(x => x.Id > 0))
       {
-        // Each row's actual amount is reset to its default. This includes the Id 0 row that
-        // ReadAllByYear always adds.
+        // Each stored row's actual amount is reset to its default. The Id 0 row that
+        // ReadAllByYear always adds is left out, since Update would insert it anew.
         record.ActualAmount = record.DefaultAmount;
         this.Update(record);
       }
@@ -101,7 +101,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
     public bool CopyIntoNewYear(int year)
     {
       //odczyt poprzedniego
-      var records = this.ReadAllByYear(year - 1);
+      var records = this.ReadAllByYear(year - 1).Where(x => x.Id > 0).ToList();
 
       //Brak poprzedniego roku
       if (records.Count() == 0) return false;

@@ -12,7 +12,10 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         public XElement ReadVATUESectionFAsXML(int declarationId)
         {
             using (FkApiDbContext fkApiDbContext = new FkApiDbContext())
-                return XElement.Parse((fkApiDbContext.Database.SqlQuery<string>("exec [FK].[VAT_UEK_GetOryginalSectionFAsXML] @p0", declarationId)).FirstOrDefault());
+            {
+                var xml = (fkApiDbContext.Database.SqlQuery<string>("exec [FK].[VAT_UEK_GetOryginalSectionFAsXML] @p0", declarationId)).FirstOrDefault();
+                return xml == null ? null : XElement.Parse(xml);
+            }
         }
     }
 }

@@ -37,6 +37,15 @@ namespace PrilaDex.FK.Api.DAL.Tests.Declarations
         }
 
         [Fact]
+        public void AllEntries_CanBeEnumeratedByTheCaller()
+        {
+            using (FakeServer.Start())
+            {
+                Assert.Empty(System.Linq.Enumerable.ToList(new EDPEntriesRepository().ReadAll<object>()));
+            }
+        }
+
+        [Fact]
         public void ValueForAField_SumsTheQualifyingEntries()
         {
             Assert.Equal(114.5, Value(120, new DateTime(2023, 1, 1), new DateTime(2023, 12, 31)));

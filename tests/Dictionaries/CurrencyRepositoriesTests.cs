@@ -95,6 +95,26 @@ namespace PrilaDex.FK.Api.DAL.Tests.Dictionaries
             Assert.Equal(new[] { 41 }, announced.AddedIds);
         }
 
+        [Fact]
+        public void RatesOfTableBOrC_AreTheRatesOfThatTable()
+        {
+            var day = new DateTime(2024, 1, 2);
+            Func<ECurrencyTable, string> read = table =>
+            {
+                using (var server = FakeServer.Start())
+                {
+                    server.Tables.Enqueue(FakeServer.Table("Id Date Currency TableName BuyingRate SellingRate AverageRate Remarks IsUsed",
+                        new object[] { 1, day, "EUR", "001/A/NBP/2024", 0m, 0m, 4m, "", false },
+                        new object[] { 2, day, "EUR", "001/B/NBP/2024", 0m, 0m, 4m, "", false },
+                        new object[] { 3, day, "EUR", "001/C/NBP/2024", 3.9m, 4.1m, 0m, "", false }));
+                    return string.Join(" ", new CurrencyRateRepository(null).ReadCurrencyRates("eur", day, day, table).Select(r => r.Id));
+                }
+            };
+
+            Assert.Equal("2", read(ECurrencyTable.NBPB));
+            Assert.Equal("3", read(ECurrencyTable.NBPC));
+        }
+
         private class Rates : ICurrencyRateRepository
         {
             public object[] Asked;

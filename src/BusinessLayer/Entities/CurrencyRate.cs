@@ -22,5 +22,8 @@ namespace PrilaDex.FK.Api.BusinessLayer.Entities
 
         /// <summary>Rate of the NBP table B.</summary>
         public bool IsNBPBCurrencyRate => TableName != null && TableName.Contains("/B/");
+
+        /// <summary>Rate of the NBP table C.</summary>
+        public bool IsNBPCCurrencyRate => TableName != null && TableName.Contains("/C/");
     }
 }
