@@ -145,7 +145,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                                                            ks => ks.IdWzorca,
                                                            doc => doc.Id,
                                                            (ks, doc) => new { ks, doc })
-                                                     .GroupJoin(context.TemplateOrTagNames.AsNoTracking(),
+                                                     .GroupJoin(context.TemplateOrTagNames.AsNoTracking().Where(a => a.Super == (int)DescriptionsSuper.SchematyDekretowDlaDokumentowPozycyjnych),
                                                                 x => x.doc.TemplateId,
                                                                 am => am.Id,
                                                                 (x, ams) => new { x.ks, x.doc, ams })

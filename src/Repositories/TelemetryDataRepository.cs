@@ -130,7 +130,11 @@ namespace PrilaDex.FK.Api.DAL.Repositories
             DateTime minDate = documentsTypes.Min(x => x.ReportingPeriod);
             DateTime maxDate = documentsTypes.Max(x => x.ReportingPeriod);
 
-            counts = documentsTypes.GroupBy(q => q.RegisterType).ToDictionary(q => q.Key, q => q.Sum(w => w.Count));
+            // The preset zeros stay for a register type with no documents.
+            foreach (var group in documentsTypes.GroupBy(q => q.RegisterType))
+            {
+                counts[group.Key] = group.Sum(w => w.Count);
+            }
 
             period = new Dictionary<string, string>
             {

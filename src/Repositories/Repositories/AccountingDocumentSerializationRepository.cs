@@ -6,6 +6,7 @@ using PrilaDex.FK.Api.Interfaces.Repositories;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 
 namespace PrilaDex.FK.Api.DAL.Repositories.Repositories
@@ -52,9 +53,18 @@ namespace PrilaDex.FK.Api.DAL.Repositories.Repositories
             PDokument pDok = (PDokument)Activator.CreateInstance(Marshal.GetTypeFromCLSID(
                 pDokumentCLSID));
 
-            // Set before Open, so the opened document sees the current posting date.
-            _itgInitializer.ITG.CurrentDate = _dateProvider.GetCurrentPostingDate();
-            pDok.Open($"{yearId};BUFOR", _itgInitializer.ITG);
+            try
+            {
+                // Set before Open, so the opened document sees the current posting date.
+                _itgInitializer.ITG.CurrentDate = _dateProvider.GetCurrentPostingDate();
+                pDok.Open($"{yearId};BUFOR", _itgInitializer.ITG);
+            }
+            catch
+            {
+                // The caller never gets the object, so it is released here.
+                Marshal.ReleaseComObject(pDok);
+                throw;
+            }
 
             return pDok;
         }
@@ -92,9 +102,10 @@ namespace PrilaDex.FK.Api.DAL.Repositories.Repositories
                     xParentElement.AppendChild(node);
                 }
 
-                // Removes every e-Faktura element, at any depth, from the combined output.
+                // Removes every e-Faktura element, at any depth, from the combined output. The
+                // nodes are listed first, since removing them changes what SelectNodes yields.
                 string xpath = "//e-Faktura";
-                var nodes = xDoc.SelectNodes(xpath);
+                var nodes = xDoc.SelectNodes(xpath).Cast<XmlNode>().ToList();
                 foreach (XmlNode node in nodes)
                 {
                     if (node.ParentNode != null)
