@@ -22,7 +22,7 @@ namespace PrilaDex.FK.Api.DAL.DbInterceptors
 		/// </summary>
 		static AccountingCardIndexQueryInterceptor()
 		{
-			DbInterceptions.Add(new AccountingCardIndexQueryInterceptor());
+			DbInterception.Add(new AccountingCardIndexQueryInterceptor());
 		}
 
 		/// <summary>

@@ -24,7 +24,7 @@ namespace PrilaDex.FK.Api.DAL.DbInterceptors
         /// </summary>
         static AccountingTurnoversLastAnalyticalLevelCardIndexQueryInterceptor()
         {
-            DbInterceptions.Add(new AccountingTurnoversLastAnalyticalLevelCardIndexQueryInterceptor());
+            DbInterception.Add(new AccountingTurnoversLastAnalyticalLevelCardIndexQueryInterceptor());
         }
 
         /// <summary>
