@@ -24,7 +24,7 @@ namespace PrilaDex.FK.Api.DAL.AutoMapper
             // Dokumenty
             CreateMap<Dokumenty, DocumentDTO>()
                 .ForMember(dest => dest.YearId, opt => opt.MapFrom(src => src.RokId))
-                .ForMember(dest => dest.Source, opt => opt.MapFrom(src => (byte)src.Zrodlo))
+                .ForMember(dest => dest.Source, opt => opt.MapFrom(src => src.Zrodlo))
                 .ForMember(dest => dest.Id, opt => opt.MapFrom(src => src.Id))
                 .ForMember(dest => dest.Errors, opt => opt.MapFrom(src => src.Errors))
                 .ForMember(dest => dest.Shortcut, opt => opt.MapFrom(src => src.Skrot))
