@@ -84,7 +84,7 @@ namespace PrilaDex.FK.Api.DAL.Helpers
 			{
 				return;
 			}
-			EnfWorkOnFeatures(requestId);
+			EndWorkOnFeatures(requestId);
 
 			ctx.Dispose();
 			if (connection != null)
@@ -119,7 +119,7 @@ namespace PrilaDex.FK.Api.DAL.Helpers
 			return false;
 		}
 
-		private void EnfWorkOnFeatures(Guid requestId)
+		private void EndWorkOnFeatures(Guid requestId)
 		{
 			var p = new SqlParameter("@requestId", RequestId2String(requestId));
 			p.SqlDbType = SqlDbType.NVarChar;
