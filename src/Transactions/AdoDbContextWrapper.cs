@@ -43,7 +43,7 @@ namespace PrilaDex.FK.Api.DAL.Transactions
         public class AdoTransactionScope : ITransactionScope
         {
             private bool disposed = false;
-            private System.Transactions.TransactionScope dbContextTransaction;
+            private System.Transactions.TransactionScope transactionScope;
 
             ~AdoTransactionScope()
             {
@@ -51,7 +51,7 @@ namespace PrilaDex.FK.Api.DAL.Transactions
             }
             public void Commit()
             {
-                dbContextTransaction.Complete();
+                transactionScope.Complete();
             }
 
             public AdoTransactionScope()
@@ -59,7 +59,7 @@ namespace PrilaDex.FK.Api.DAL.Transactions
                 // Required joins an ambient transaction if one exists, so nested business scopes
                 // share one outcome; an inner scope that never calls Commit makes the whole outer
                 // transaction abort.
-                dbContextTransaction = new TransactionScope(TransactionScopeOption.Required);
+                transactionScope = new TransactionScope(TransactionScopeOption.Required);
             }
 
             public void Dispose()
@@ -78,7 +78,7 @@ namespace PrilaDex.FK.Api.DAL.Transactions
                 if (disposing)
                 {
 
-                    dbContextTransaction.Dispose();
+                    transactionScope.Dispose();
                 }
 
                 disposed = true;
