@@ -70,7 +70,7 @@ namespace PrilaDex.FK.Api.DAL
         public DbSet<CechyDokumentu> DocumentFeatures { get; set; }
         public DbSet<RejestryVat> VatRegisters { get; set; }
         public DbSet<DefinicjeDokumentow> DocumentDefinitions { get; set; }
-        public DbSet<KontahenciJednorazowi> OneTimeContractors { get; set; }
+        public DbSet<KontrahenciJednorazowi> OneTimeContractors { get; set; }
         public DbSet<UslugiKursyRejestruVat> VatRegisterServicesAndExchangeRates { get; set; }
         public DbSet<DaneKontrahenta> ContractorData { get; set; }
         public DbSet<DefinicjeRejestrowVat> VatRegisterDefinitions { get; set; }

@@ -19,7 +19,7 @@ namespace PrilaDex.FK.Api.DAL.AutoMapper
 		public ContractorsAutoMapperProfile()
 		{
 			//KontrahenciJednorazowi
-			CreateMap<KontahenciJednorazowi, OneTimeContractorDTO>()
+			CreateMap<KontrahenciJednorazowi, OneTimeContractorDTO>()
 			.ForMember(dest => dest.YearId, opt => opt.MapFrom(src => src.RokId))
 			.ForMember(dest => dest.Id, opt => opt.MapFrom(src => src.Id))
 			.ForMember(dest => dest.Nip, opt => opt.MapFrom(src => src.Nip))

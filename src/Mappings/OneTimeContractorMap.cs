@@ -6,7 +6,7 @@ namespace PrilaDex.FK.Api.DAL.Mappings
     /// <summary>
     /// Klasa mapująca entity kontrahenci jednorazowi
     /// </summary>
-    public class OneTimeContractorMap : EntityTypeConfiguration<KontahenciJednorazowi>
+    public class OneTimeContractorMap : EntityTypeConfiguration<KontrahenciJednorazowi>
     {
         /// <summary>
         /// Konstruktor

@@ -5,7 +5,7 @@ namespace PrilaDex.FK.Api.DAL.Entities
     /// <summary>
     /// One-time contractor per year. Every address field is a string and may be empty.
     /// </summary>
-    public class KontahenciJednorazowi
+    public class KontrahenciJednorazowi
     {
         public Int16 RokId { get; set; }
         public Int32 Id { get; set; }
