@@ -23,9 +23,9 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
         public AccountingRecordDTO ReadAccountingRecord(int yearId, int id)
         {
-            using (var contex = new FkApiDbContext())
+            using (var context = new FkApiDbContext())
             {
-                var accountingRecord = contex.AccountingRecords?
+                var accountingRecord = context.AccountingRecords?
                                              .AsNoTracking()
                                              .Include("Cechy.TypCechy")
                                              .FirstOrDefault(x => x.RokId == yearId && x.Id == id);
@@ -36,9 +36,9 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
         public IList<AccountingRecordDTO> ReadDocumentAccountingRecords(DocumentDTO documentsDTO)
         {
-            using (var contex = new FkApiDbContext())
+            using (var context = new FkApiDbContext())
             {
-                List<Zapisy> accountingRecord = contex.AccountingRecords?
+                List<Zapisy> accountingRecord = context.AccountingRecords?
                                              .AsNoTracking()
                                              .Include("Cechy.TypCechy")
                                              .Where(d => d.RokId == documentsDTO.YearId
@@ -62,9 +62,9 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                           ";
             var parameters = CreateSqlParametersForInsert(accountingRecordDTO);
 
-            using (var contex = new FkApiDbContext())
+            using (var context = new FkApiDbContext())
             {
-                contex.Database.ExecuteSqlCommand(query, parameters);
+                context.Database.ExecuteSqlCommand(query, parameters);
             }
         }
 

@@ -138,7 +138,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                                   // The three lists filter each column on its own, so the query
                                   // can also return cross combinations of one key's tax number
                                   // with another key's kind or type; line 138 drops those.
-                                  var duery = context.KsefReconciliationTemplates
+                                  var query = context.KsefReconciliationTemplates
                                                      .AsNoTracking()
                                                      .Where(krt => nips.Contains(krt.Nip) && kinds.Contains(krt.Rodzaj) && types.Contains(krt.Typ))
                                                      .Join(context.Documents.AsNoTracking(),
@@ -162,7 +162,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                                   // is done in memory. A tuple HashSet cannot be translated to
                                   // SQL, and checking it after the query keeps the SQL a plain IN
                                   // list per column.
-                                  var idni = duery.ToList().Where(x => batchHashSet.Contains((x.Nip, x.Kind, x.Type))).ToList();
+                                  var idni = query.ToList().Where(x => batchHashSet.Contains((x.Nip, x.Kind, x.Type))).ToList();
 
                                   return idni;
                               })

@@ -175,7 +175,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
             List<ProfileString> profileStrings;
             using (var context = new AccountancyDbContext())
             {
-                profileStrings = GetIniSettngs(context);
+                profileStrings = GetIniSettings(context);
             }
             if (profileStrings.Count > 0)
             {
@@ -218,7 +218,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         {
             using (var context = new AccountancyDbContext())
             {
-                var profileStrings = GetIniSettngs(context);
+                var profileStrings = GetIniSettings(context);
                 var autoImportNewValue = settings.AutoImport ? INI_IMPORT_NBP_AUTO_ON : INI_IMPORT_NBP_AUTO_OFF;
                 var autoImportPS = profileStrings.SingleOrDefault(s => s.Key == INI_IMPORT_NBP_AUTO);
                 if (autoImportPS != null)
@@ -252,7 +252,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         /// Loads every profile string of the rate-import section of the company ini file stored in
         /// the database.
         /// </summary>
-        private List<ProfileString> GetIniSettngs(AccountancyDbContext context)
+        private List<ProfileString> GetIniSettings(AccountancyDbContext context)
         {
             return context.ProfileStrings.Where(p => p.FileName == INI_FILE && p.Section == INI_SECTION_IMPORT_NBP).ToList();
         }

@@ -88,14 +88,14 @@ namespace PrilaDex.FK.Api.DAL.Repositories
     /// </summary>
     public List<HierarchicalDataDTO> ReadAllEDPCategoriesHierarchically()
     {
-      return this.DeseralizeEntriesStruct().Entries;
+      return this.DeserializeEntriesStruct().Entries;
     }
 
     /// <summary>
     /// Odczytuje ze wskazanego zasobu danych serializowanych w postaci Xml 
     /// kategorie kosztu
     /// </summary>
-    private EDPEntryForHierarchicalStruct DeseralizeEntriesStruct()
+    private EDPEntryForHierarchicalStruct DeserializeEntriesStruct()
     {
       EDPEntryForHierarchicalStruct data = null;
       var serializer = new XmlSerializer(typeof(EDPEntryForHierarchicalStruct));

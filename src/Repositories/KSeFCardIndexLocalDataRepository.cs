@@ -22,14 +22,14 @@ namespace PrilaDex.FK.Api.DAL.Repositories
     public class KSeFCardIndexLocalDataRepository : IKSeFCardIndexLocalDataRepository
     {
         private readonly IFkEvidenceNumbers _fkEvidenceNumbers;
-        private readonly IBookingTemplateRepository _bookingTemplateRepositoryRepository;
+        private readonly IBookingTemplateRepository _bookingTemplateRepository;
         private readonly IDocumentRepository _documentRepository;
         private readonly ILogger<KSeFCardIndexLocalDataRepository> _logger;
 
-        public KSeFCardIndexLocalDataRepository(IFkEvidenceNumbers fkEvidenceNumbers, IBookingTemplateRepository bookingTemplateRepositoryRepository, IDocumentRepository documentRepository, ILogger<KSeFCardIndexLocalDataRepository> logger)
+        public KSeFCardIndexLocalDataRepository(IFkEvidenceNumbers fkEvidenceNumbers, IBookingTemplateRepository bookingTemplateRepository, IDocumentRepository documentRepository, ILogger<KSeFCardIndexLocalDataRepository> logger)
         {
             _fkEvidenceNumbers = fkEvidenceNumbers;
-            _bookingTemplateRepositoryRepository = bookingTemplateRepositoryRepository;
+            _bookingTemplateRepository = bookingTemplateRepository;
             _documentRepository = documentRepository;
             _logger = logger;
         }
@@ -131,7 +131,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
             var documentData = dtos.Select(dto => (KSeFCardIndexDTOHelper.GetNip(dto), KSeFCardIndexDTOHelper.GetKind(dto), KSeFCardIndexDTOHelper.GetType(dto)))
                 .Distinct();
 
-            var bookingTemplates = _bookingTemplateRepositoryRepository.ReadTemplateIdsAndNames(documentData);
+            var bookingTemplates = _bookingTemplateRepository.ReadTemplateIdsAndNames(documentData);
 
             foreach (var dto in dtos)
             {
@@ -147,20 +147,20 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                 var nip = KSeFCardIndexDTOHelper.GetNip(dto);
                 // A key with no template yields a default pair, whose empty name is read as "not
                 // found" on the next line.
-                var bookingTempalte = bookingTemplates.FirstOrDefault(t => t.Key.Item1 == nip && t.Key.Item2 == kind && t.Key.Item3 == type).Value;
+                var bookingTemplate = bookingTemplates.FirstOrDefault(t => t.Key.Item1 == nip && t.Key.Item2 == kind && t.Key.Item3 == type).Value;
 
-                var templateFound = !string.IsNullOrEmpty(bookingTempalte.Item2);
+                var templateFound = !string.IsNullOrEmpty(bookingTemplate.Item2);
                 // A record changes only when the stored template differs from the one found: a
                 // template name with no match is cleared, a different name (ordinal comparison) or
                 // id is overwritten, and records that already agree are left alone and do not
                 // count as applied.
                 if ((!templateFound && !string.IsNullOrEmpty(dto.TemplateName))
-                    || (templateFound && (!string.Equals(dto.TemplateName, bookingTempalte.Item2, StringComparison.Ordinal) || dto.TemplateId != bookingTempalte.Item1)))
+                    || (templateFound && (!string.Equals(dto.TemplateName, bookingTemplate.Item2, StringComparison.Ordinal) || dto.TemplateId != bookingTemplate.Item1)))
                 {
                     if (templateFound)
                     {
-                        dto.TemplateName = bookingTempalte.Item2;
-                        dto.TemplateId = bookingTempalte.Item1;
+                        dto.TemplateName = bookingTemplate.Item2;
+                        dto.TemplateId = bookingTemplate.Item1;
                     }
                     else
                     {
