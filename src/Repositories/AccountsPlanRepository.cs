@@ -146,22 +146,22 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 			{
 				// Missing segments become an empty LIKE pattern. Leading zeros are stripped only
 				// from the synthetic part, and all of them are removed, so "000" becomes empty.
-				string wilcardStr = wildcardNum < accountConstituents.Length ? accountConstituents[wildcardNum] : "";
+				string wildcardStr = wildcardNum < accountConstituents.Length ? accountConstituents[wildcardNum] : "";
                 // The user's '?' and '*' are translated to SQL LIKE '_' and '%'. Any '_' or '%'
                 // already in the input passes through as a LIKE wildcard too.
-                wilcardStr = wilcardStr.Replace("?", "_");
-                wilcardStr = wilcardStr.Replace("*", "%");
+                wildcardStr = wildcardStr.Replace("?", "_");
+                wildcardStr = wildcardStr.Replace("*", "%");
 				if (wildcardNum == 0)
 				{
-					while (wilcardStr.StartsWith("0"))
+					while (wildcardStr.StartsWith("0"))
 					{
-						wilcardStr = wilcardStr.Substring(1);
+						wildcardStr = wildcardStr.Substring(1);
 					}
-					sqlQueryParams.Add(new SqlParameter($"@syntLike", wilcardStr));
+					sqlQueryParams.Add(new SqlParameter($"@syntLike", wildcardStr));
 				}
 				else
 				{
-					sqlQueryParams.Add(new SqlParameter($"@wart{wildcardNum}Like", wilcardStr));
+					sqlQueryParams.Add(new SqlParameter($"@wart{wildcardNum}Like", wildcardStr));
 				}
 			}
 
@@ -465,7 +465,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 			// mask gets element kinds and only literal matches apply.
 			if (availableElementKinds == null)
 			{
-				initAvaliableElementKinds();
+				initAvailableElementKinds();
 			}
 			if (!availableElementKinds.Any())
 			{
@@ -480,7 +480,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 			}
 		}
 
-		private void initAvaliableElementKinds()
+		private void initAvailableElementKinds()
 		{
 			availableElementKinds = new List<int>();
 			using (FkApiDbContext dbContext = new FkApiDbContext())
@@ -534,11 +534,11 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 		{
 			ParameterExpression itemExpression = Expression.Parameter(typeof(CmnDictionaryElement));
 
-			MemberExpression proeprtyMemberExpression = Expression.Property(itemExpression, "Order");
+			MemberExpression propertyMemberExpression = Expression.Property(itemExpression, "Order");
 
 			List<BinaryExpression> expBinaries = new List<BinaryExpression>();
 			BinaryExpression bin = GetExpressions4Mask((mask == string.Empty) ? "*" : mask, itemExpression,
-				proeprtyMemberExpression);
+				propertyMemberExpression);
 			if (bin == null)
 			{
 				return new int[] { };

@@ -43,8 +43,8 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         {
             using (var context = new FkApiDbContext())
             {
-                var finncialYears = context.Database.SqlQuery<FinancialYear>(baseSql).ToList();
-                return finncialYears;
+                var financialYears = context.Database.SqlQuery<FinancialYear>(baseSql).ToList();
+                return financialYears;
             }
         }
 
@@ -112,11 +112,11 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         /// <returns></returns>
         public IEnumerable<int> ReadAllCalendarYears()
         {
-            var finncialYears = ReadAllFinancialYears();
+            var financialYears = ReadAllFinancialYears();
 
             // Min and Max throw InvalidOperationException when FROK has no rows.
-            var minYear = finncialYears.Min(x => x.BeginDate.Year);
-            var maxYear = finncialYears.Max(x => x.EndDate.Year);
+            var minYear = financialYears.Min(x => x.BeginDate.Year);
+            var maxYear = financialYears.Max(x => x.EndDate.Year);
 
             // Fills any gaps between years. Example: years 2022-07-01..2023-06-30 and
             // 2023-07-01..2024-06-30 give 2022, 2023, 2024.
