@@ -79,11 +79,11 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 					.ToList();
 
 			// Check if any of markers has empty Shortcut (sc) or Description (text)
-			foreach (AccountJpkMarkerDTO im in result)
+			foreach (AccountJpkMarkerDTO marker in result)
 			{
 				// A schema entry without a value or documentation is treated as a broken schema
 				// rather than silently producing a blank marker.
-				if (im.Shortcut == null || im.Description == null)
+				if (marker.Shortcut == null || marker.Description == null)
 				{
 					throw new InvalidOperationException(_LoadingError);
 				}

@@ -131,27 +131,27 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         {
             var sb = new StringBuilder();
             sb.Append("WHERE ");
-            short paramN = 0;
+            short conditionCount = 0;
 
             if (!string.IsNullOrEmpty(request.Subquery))
             {
                 sb.Append(request.Subquery);
-                paramN++;
+                conditionCount++;
             }
 
             if (request.Buffer != null)
             {
-                if (paramN > 0)
+                if (conditionCount > 0)
                     sb.Append(" AND ");
                 sb.Append(request.Buffer.Value ? "Source = 'B'" : "Source = 'K'");
-                paramN++;
+                conditionCount++;
             }
 
-            if(paramN > 0)
+            if(conditionCount > 0)
                 sb.Append(" AND ");
             sb.Append($"YearId = {dateProvider.GetCurrentYearId()}");
 
-            if (paramN == 0)
+            if (conditionCount == 0)
                 sb.Clear();
 
             using (var ctx = new FkApiDbContext())

@@ -38,14 +38,14 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         {
             using (var context = new FkApiDbContext())
             {
-                List<Zapisy> accountingRecord = context.AccountingRecords?
+                List<Zapisy> accountingRecords = context.AccountingRecords?
                                              .AsNoTracking()
                                              .Include("Cechy.TypCechy")
                                              .Where(d => d.RokId == documentsDTO.YearId
                                                        && d.Dokument == documentsDTO.Id)
                                              .ToList();
 
-                return accountingRecord == null ? null : _mapper.Map<IList<AccountingRecordDTO>>(accountingRecord);
+                return accountingRecords == null ? null : _mapper.Map<IList<AccountingRecordDTO>>(accountingRecords);
             }
         }
 

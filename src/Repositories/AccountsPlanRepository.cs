@@ -113,19 +113,19 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 		/// </summary>
 		private Tuple<int, int, int, int, int, int> GetAccountFromList(IList<string> list)
 		{
-			int typ1 = 0;
-			int.TryParse(list[0], out typ1);
-			int wid1 = 0;
-			int.TryParse(list.Count >= 2 ? list[1] : "0", out wid1);
-			int typ2 = 0;
-			int.TryParse(list.Count >= 3 ? list[2] : "0", out typ2);
-			int wid2 = 0;
-			int.TryParse(list.Count >= 4 ? list[3] : "0", out wid2);
-			int typ3 = 0;
-			int.TryParse(list.Count >= 5 ? list[4] : "0", out typ3);
-			int wid3 = 0;
-			int.TryParse(list.Count >= 6 ? list[5] : "0", out wid3);
-			return new Tuple<int, int, int, int, int, int>(typ1, wid1, typ2, wid2, typ3, wid3);
+			int synthetic = 0;
+			int.TryParse(list[0], out synthetic);
+			int level1 = 0;
+			int.TryParse(list.Count >= 2 ? list[1] : "0", out level1);
+			int level2 = 0;
+			int.TryParse(list.Count >= 3 ? list[2] : "0", out level2);
+			int level3 = 0;
+			int.TryParse(list.Count >= 4 ? list[3] : "0", out level3);
+			int level4 = 0;
+			int.TryParse(list.Count >= 5 ? list[4] : "0", out level4);
+			int level5 = 0;
+			int.TryParse(list.Count >= 6 ? list[5] : "0", out level5);
+			return new Tuple<int, int, int, int, int, int>(synthetic, level1, level2, level3, level4, level5);
 		}
 
 

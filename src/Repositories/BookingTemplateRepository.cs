@@ -162,9 +162,9 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                                   // is done in memory. A tuple HashSet cannot be translated to
                                   // SQL, and checking it after the query keeps the SQL a plain IN
                                   // list per column.
-                                  var idni = query.ToList().Where(x => batchHashSet.Contains((x.Nip, x.Kind, x.Type))).ToList();
+                                  var bindings = query.ToList().Where(x => batchHashSet.Contains((x.Nip, x.Kind, x.Type))).ToList();
 
-                                  return idni;
+                                  return bindings;
                               })
                               .GroupBy(x => (x.Nip, x.Kind, x.Type))
                               .ToDictionary(g => g.Key, g => (g.First().TemplateId, g.First().Nazwa));
@@ -197,7 +197,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                 {
                     // The bindings are collected over every batch before any template is loaded,
                     // so each template id is fetched once however many keys share it.
-                    var idni = distinctKeys
+                    var bindings = distinctKeys
                         .Batch(batchSize: 666)
                         .SelectMany(keysBatch =>
                         {
@@ -227,7 +227,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                         })
                         .ToList();
 
-                    var idsList = idni.Select(r => r.TemplateId).Distinct().ToList();
+                    var idsList = bindings.Select(r => r.TemplateId).Distinct().ToList();
                     // Template ids go in batches of 2000, each a single IN list, which stays under
                     // the parameter limit. Only item-based documents are loaded, so a binding
                     // pointing to another source is dropped at line 211.
@@ -249,7 +249,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                                                                   .ToList())
                                    .ToDictionary(a => a.Id);
 
-                    var x = idni
+                    var x = bindings
                               .Where(r => wzorce.ContainsKey(r.TemplateId))  // The template may be gone while its binding in KsefWzorceUzgodnienia remains
                               .GroupBy(r => (r.Nip, r.Kind, r.Type))         // A (Nip, Kind, Type) key may be bound to more than one template; the first one is taken
                               .ToDictionary(g => g.Key, g =>

@@ -81,8 +81,8 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         /// </summary>
         public virtual void Delete(TDto entity)
         {
-            var entityDto = _mapper.Map<TEntity>(entity);
-            _repository.Delete(entityDto);
+            var entityDb = _mapper.Map<TEntity>(entity);
+            _repository.Delete(entityDb);
         }
 
         public virtual TDto Update(TDto entity)

@@ -67,8 +67,8 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                     // name, description and creator, and the old attachment is deleted first.
                     if (lastAttachment?.Id > 0) attachmentsRepository.DeleteAttachment(attachment.Id);
 
-                    var cnt= Encoding.UTF8.GetBytes(dataString).ToArray();
-                    attachmentsRepository.CreateAttachment(attachment, cnt);
+                    var content = Encoding.UTF8.GetBytes(dataString).ToArray();
+                    attachmentsRepository.CreateAttachment(attachment, content);
                 }
             }
             else dataString = string.Empty;

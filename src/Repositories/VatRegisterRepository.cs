@@ -71,19 +71,19 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         {
             // Source, document short name and document number always go in as zero or empty here,
             // whatever the DTO carries.
-            long intZero = 0;
-            int number = 0;
-            string emptyString = "";
+            long source = 0;
+            int documentNumber = 0;
+            string documentShortcut = "";
             // Taken once per insert and sent as the operation timestamp. It is the local clock of
             // the calling machine.
             var workDate = DateTime.Now;
 
             return new SqlParameter[]
              {
-                new SqlParameter("@zrodlo", intZero),
+                new SqlParameter("@zrodlo", source),
                 new SqlParameter("@def", vatRegisterDTO.RegistryDefinitionId),
-                new SqlParameter("@dSkrot", emptyString),
-                new SqlParameter("@dNumer", number),
+                new SqlParameter("@dSkrot", documentShortcut),
+                new SqlParameter("@dNumer", documentNumber),
                 new SqlParameter("@okres", vatRegisterDTO.PeriodDate.HasValue ? vatRegisterDTO.PeriodDate : (object)DBNull.Value),
                 new SqlParameter("@rokDok", vatRegisterDTO.DocumentYearId),
                 new SqlParameter("@dId ", vatRegisterDTO.DocumentId),

@@ -63,13 +63,13 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         /// value, is logged and not rethrown, so a failing notification does not reach the
         /// notifier.
         /// </summary>
-        private void OnbasUpdate(BasUpdateInfoEx obj)
+        private void OnbasUpdate(BasUpdateInfoEx updateInfo)
         {
             try
             {
                 // Only a change to the settings row counts. Other XT rows and other tables are
                 // ignored.
-                if (obj.HasData() && string.Equals(obj.TableName, _XT, StringComparison.Ordinal) && obj.FieldToInt("id").Value == _ContractorsDataServiceConfigRowId)
+                if (updateInfo.HasData() && string.Equals(updateInfo.TableName, _XT, StringComparison.Ordinal) && updateInfo.FieldToInt("id").Value == _ContractorsDataServiceConfigRowId)
                 {
                     WorkParametersChanged?.Invoke(this, new WorkParametersChangedEventArgs(nameof(ContractorDataVerificationSource)));
                 }

@@ -33,9 +33,9 @@ namespace PrilaDex.FK.Api.DAL.Repositories.PDFCreator
 
             foreach (var value in values)
             {
-                object v = value.GetValue();
+                object fieldValue = value.GetValue();
                 string name = value.GetFieldNumberString();
-                result.Add(new DeclarationFieldValue(name, v));
+                result.Add(new DeclarationFieldValue(name, fieldValue));
             }
             
             // A missing parent id becomes 0, so the declaration is treated as having no parent.
