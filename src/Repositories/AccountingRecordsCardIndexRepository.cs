@@ -245,7 +245,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                 try
                 {
                     dbContext.Database.ExecuteSqlCommand("EXEC [FK].[AccountingRecordsBOORComponents] @ComponentsBO, @AmountFrom, @AmountTo, @UniqueId",
-                    new SqlParameter("ComponentsBO", isComponentsBO ? (int)1 : (int)0),
+                    new SqlParameter("ComponentsBO", isComponentsBO ? 1 : 0),
                     new SqlParameter("AmountFrom", GrossAmountFrom.ToString().Replace(",", ".")),
                     new SqlParameter("AmountTo", GrossAmountTo.ToString().Replace(",", ".")),
                     new SqlParameter("UniqueId", GetUniqueIdFor(accountingRecordParametersDocument))

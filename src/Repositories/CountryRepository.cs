@@ -37,7 +37,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                 // Null becomes an empty string, which only matches an empty Title. No wildcards
                 // are added, so this behaves as an equality test unless the name itself contains
                 // '%' or '_'. Returns null when nothing matches.
-                return db.Database.SqlQuery<Country>(_countryQuery + " AND [Title] LIKE @name", new SqlParameter("name", (object)name ?? string.Empty)).FirstOrDefault();
+                return db.Database.SqlQuery<Country>(_countryQuery + " AND [Title] LIKE @name", new SqlParameter("name", name ?? string.Empty)).FirstOrDefault();
             }
         }
     }

@@ -114,7 +114,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                         q_element.pz.ValKwota, value, q_element.pz.ValCheck, q_element.pz.ValInt,
                         q_element.pz.ValData, q_element.pz.ValKwota2, q_element.pz.ValString2, q_element.pz.ValString3,
                         q_element.pz.ValCheck2, q_element.pz.ValData2, q_element.pz.ValData3,
-                        q_element.pz.ExtendedFields, (int)q_element.pd.Typ);
+                        q_element.pz.ExtendedFields, q_element.pd.Typ);
 
                     resultList.Add(df);
                 }

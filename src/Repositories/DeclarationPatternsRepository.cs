@@ -94,7 +94,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                 // Stored numbers above 5000, or not ending in 0, have no user form and are
                 // returned unchanged.
                 if (fieldNo > minFieldoNoEXTDEKL || fieldNo % 10 > 0) return fieldNo;
-                else return (int)((fieldNo - minFieldoNoDEKL) / 10);
+                else return (fieldNo - minFieldoNoDEKL) / 10;
             }
         }
 

@@ -80,7 +80,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         sortedResult.AddRange(categories.OrderBy(x => x.Name).ToList());
         
                 
-        return (List<KeyValueDTO>)sortedResult;
+        return sortedResult;
     }
 
     /// <summary>
