@@ -2,6 +2,7 @@ using AutoMapper;
 using LinqKit;
 using Microsoft.Extensions.Logging;
 using PrilaDex.FK.Api.BusinessLayer.Enums;
+using PrilaDex.FK.Api.DAL.Consts;
 using PrilaDex.FK.Api.DAL.Entities;
 using PrilaDex.FK.Api.Interfaces.DTO;
 using PrilaDex.FK.Api.Interfaces.Extensions;
@@ -232,7 +233,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                     // the parameter limit. Only item-based documents are loaded, so a binding
                     // pointing to another source is dropped at line 211.
                     var wzorce = idsList
-                                   .Batch(batchSize: 2000)
+                                   .Batch(batchSize: SqlLimits.MaxSqlQueryParameters)
                                    .SelectMany(idsBatch => context.Documents
                                                                   .AsNoTracking()
                                                                   .Include("Zapisy.Cechy.TypCechy")
@@ -242,7 +243,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
                     var templateIds = wzorce.Values.Select(dk => dk.TemplateId).Distinct().ToList();
                     var nazwy = templateIds
-                                   .Batch(batchSize: 2000)
+                                   .Batch(batchSize: SqlLimits.MaxSqlQueryParameters)
                                    .SelectMany(idsBatch => context.TemplateOrTagNames
                                                                   .AsNoTracking()
                                                                   .Where(a => a.Super == (int)DescriptionsSuper.SchematyDekretowDlaDokumentowPozycyjnych && idsBatch.Contains(a.Id))

@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Linq;
 using PrilaDex.FK.Api.BusinessLayer.Helpers;
 using Lorvomex.PL.Common.eArchive.DTO;
+using PrilaDex.FK.Api.DAL.Consts;
 using PrilaDex.FK.Api.DAL.Entities;
 using Microsoft.Extensions.Logging;
 using PrilaDex.Common.Tools;
@@ -185,7 +186,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
             // KSeF number.
             var dtosToDeleteNotLoaded = new List<KSeFCardIndexDTO>();
 
-            for (int offset = 0; offset < dtosToCheck.Count; offset += 2000)
+            for (int offset = 0; offset < dtosToCheck.Count; offset += SqlLimits.MaxSqlQueryParameters)
             {
                 if (cancellationToken.IsCancellationRequested)
                 {
@@ -193,7 +194,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                 }
                 // Packs of 2000 keep each list of Guids, which becomes a SQL IN clause, at a
                 // bounded size.
-                var dtosPart = dtosToCheck.Skip(offset).Take(2000).ToList();
+                var dtosPart = dtosToCheck.Skip(offset).Take(SqlLimits.MaxSqlQueryParameters).ToList();
 
                 var documentGuids = dtosPart.Select(x => x.Guid).ToList();
                 // First pass: the document is matched through GuidEarch; a record with no match is
@@ -207,13 +208,13 @@ namespace PrilaDex.FK.Api.DAL.Repositories
             // Only records that have a KSeF number can be matched in the second pass.
             var dtosWithKseFNumber = dtosToDeleteNotLoaded.Where(x => !string.IsNullOrEmpty(x.DocumentNumberKSeF)).ToList();
 
-            for (int offset = 0; offset < dtosWithKseFNumber.Count; offset += 2000)
+            for (int offset = 0; offset < dtosWithKseFNumber.Count; offset += SqlLimits.MaxSqlQueryParameters)
             {
                 if (cancellationToken.IsCancellationRequested)
                 {
                     return false;
                 }
-                var dtosPart = dtosWithKseFNumber.Skip(offset).Take(2000).ToList();
+                var dtosPart = dtosWithKseFNumber.Skip(offset).Take(SqlLimits.MaxSqlQueryParameters).ToList();
                 var documentsKseFNumbers = dtosPart.Where(x => !string.IsNullOrEmpty(x.DocumentNumberKSeF)).Select(x => x.DocumentNumberKSeF).ToList();
                 // Second pass: a document found by its KSeF number sets the ToDelete flag on the
                 // record, marking it as a candidate for relinking in UpdateLocalData; a record
