@@ -138,7 +138,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
                                   // The three lists filter each column on its own, so the query
                                   // can also return cross combinations of one key's tax number
-                                  // with another key's kind or type; line 138 drops those.
+                                  // with another key's kind or type; the check below drops those.
                                   var query = context.KsefReconciliationTemplates
                                                      .AsNoTracking()
                                                      .Where(krt => nips.Contains(krt.Nip) && kinds.Contains(krt.Rodzaj) && types.Contains(krt.Typ))
@@ -231,7 +231,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                     var idsList = bindings.Select(r => r.TemplateId).Distinct().ToList();
                     // Template ids go in batches of 2000, each a single IN list, which stays under
                     // the parameter limit. Only item-based documents are loaded, so a binding
-                    // pointing to another source is dropped at line 211.
+                    // pointing to another source is dropped by the source filter below.
                     var wzorce = idsList
                                    .Batch(batchSize: SqlLimits.MaxSqlQueryParameters)
                                    .SelectMany(idsBatch => context.Documents
