@@ -283,14 +283,12 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
         public object[] GetSqlFunctionParameters(IUniqueElement uid)
         {
-            var parameters = filterManager.GetQueryParametersFor(uid).Select(p => new ObjectParameter(p.Item1, p.Item2)).ToArray();
-            return parameters;
+            return filterManager.GetQueryParametersFor(uid).Select(p => new ObjectParameter(p.Item1, p.Item2)).ToArray();
         }
 
         public DbParameter[] GetSqlFunctionDbParameters(IUniqueElement uid)
         {
-            var parameters = filterManager.GetQueryParametersFor(uid).Select(p => new SqlParameter(p.Item1, p.Item2)).ToArray();
-            return parameters;
+            return filterManager.GetQueryParametersFor(uid).Select(p => new SqlParameter(p.Item1, p.Item2)).ToArray();
         }
 
         private SqlParameter[] extractSqlParametersFromRequest(AccountingRecordsCardIndexRepositoryRequest request)

@@ -34,16 +34,14 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
         public DbParameter[] GetSqlFunctionDbParameters(IUniqueElement uid)
         {
-            DbParameter[] parameters = _filterManager.GetQueryParametersFor(uid)
+            return _filterManager.GetQueryParametersFor(uid)
                 .Select(p => new SqlParameter(p.Item1, p.Item2)).ToArray();
-            return parameters;
         }
 
         public object[] GetSqlFunctionParameters(IUniqueElement uid)
         {
-            var parameters = _filterManager.GetQueryParametersFor(uid)
+            return _filterManager.GetQueryParametersFor(uid)
                 .Select(p => new ObjectParameter(p.Item1, p.Item2)).ToArray();
-            return parameters;
         }
 
         public bool UpdateAccountingTurnoversLastAnalyticalLevelParametersSettings(XDocument accountingTurnoversLastAnalyticalLevelDocument)
@@ -207,9 +205,8 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
         private SqlParameter[] extractSqlParametersFromRequest(AccountingTurnoversLastAnalyticalLevelCardIndexRequest request)
         {
-            var parameters = _filterManager.GetQueryParametersFor(request.RequestOwner)
+            return _filterManager.GetQueryParametersFor(request.RequestOwner)
                             .Select(p => new SqlParameter(p.Item1, p.Item2)).ToArray();
-            return parameters;
         }
     }
 }

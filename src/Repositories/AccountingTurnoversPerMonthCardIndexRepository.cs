@@ -27,9 +27,8 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
         public DbParameter[] GetSqlFunctionDbParameters(IUniqueElement uid)
         {
-            DbParameter[] parameters = filterManager.GetQueryParametersFor(uid)
+            return filterManager.GetQueryParametersFor(uid)
                 .Select(p => new SqlParameter(p.Item1, p.Item2)).ToArray();
-            return parameters;
         }
 
     }

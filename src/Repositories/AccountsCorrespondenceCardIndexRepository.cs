@@ -25,8 +25,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         /// </summary>
         public object[] GetSqlFunctionParameters(AccountsCorrespondenceParameters parameters)
         {
-            var param = GetSqlFunctionObjectParameters(parameters)?.ToArray();
-            return param;
+            return GetSqlFunctionObjectParameters(parameters)?.ToArray();
         }
 
         protected List<ObjectParameter> GetSqlFunctionObjectParameters(AccountsCorrespondenceParameters parameters)
@@ -51,10 +50,8 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         {
 	        // SqlParameter names are built without "@", taken from the ObjectParameter names;
 	        // parameter order matches the list above.
-	        var param = GetSqlFunctionObjectParameters(parameters)?.Select(p => new SqlParameter(p.Name, p.Value))
+	        return GetSqlFunctionObjectParameters(parameters)?.Select(p => new SqlParameter(p.Name, p.Value))
 		        .ToArray();
-
-	        return param;
         }
     }
 }

@@ -22,10 +22,8 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         public object[] GetSqlFunctionParameters(
             DocumentsWithoutSettlementParameters parameters)
         {
-            var sqlFunctionObjectParameters = GetSqlFunctionObjectParameters(parameters)
+            return GetSqlFunctionObjectParameters(parameters)
                 ?.ToArray();
-
-            return sqlFunctionObjectParameters;
         }
 
         /// <summary>
@@ -39,7 +37,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
             // Dates are passed as "yyyy-MM-dd" strings, so any time of day is dropped; WithBuffer
             // is sent as a byte, 1 for true and 0 for false.
-            List<ObjectParameter> sqlParameters = new List<ObjectParameter>()
+            return new List<ObjectParameter>()
             {
                 new ObjectParameter("yearId", _dateProvider.GetCurrentYearId()),
                 new ObjectParameter("periodFrom", parameters.PeriodFrom.ToString("yyyy-MM-dd")),
@@ -47,8 +45,6 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                 new ObjectParameter("documentTypes", parameters.DocumentTypes),
                 new ObjectParameter("withBuffer", Convert.ToByte(parameters.WithBuffer)),
             };
-
-            return sqlParameters;
         }
 
         /// <summary>
@@ -60,11 +56,9 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         {
             var sqlFunctionObjectParameters = GetSqlFunctionObjectParameters(parameters);
 
-            var sqlFunctionDbParameters = sqlFunctionObjectParameters
+            return sqlFunctionObjectParameters
                 ?.Select(p => new SqlParameter(p.Name, p.Value))
                 .ToArray();
-
-            return sqlFunctionDbParameters;
         }
     }
 }

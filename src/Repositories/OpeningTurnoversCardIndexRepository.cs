@@ -23,9 +23,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         /// </summary>
         public object[] GetSqlFunctionParameters()
         {
-            var parameters =this.GetSqlFunctionObjectParameters()?.ToArray();
-
-            return parameters;
+            return this.GetSqlFunctionObjectParameters()?.ToArray();
         }
 
         /// <summary>
