@@ -47,14 +47,13 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 			{
 				// An exact match requires every level's type to be below 1. SingleOrDefault throws
 				// if more than one row matches, and returns null if none do.
-				var account2 = dbContext.AccountsPlan.Where(x => x.rokId == yearId
+				return dbContext.AccountsPlan.Where(x => x.rokId == yearId
 							&& (prepAccount.Item1 == 0 || x.syntet == prepAccount.Item1)
 							&& ((x.wart1 == prepAccount.Item2 && x.typ1 < 1))
 							&& ((x.wart2 == prepAccount.Item3 && x.typ2 < 1))
 							&& ((x.wart3 == prepAccount.Item4 && x.typ3 < 1))
 							&& ((x.wart4 == prepAccount.Item5 && x.typ4 < 1))
 							&& ((x.wart5 == prepAccount.Item6 && x.typ5 < 1))).SingleOrDefault();
-				return account2;
 			}
 		}
 
@@ -71,11 +70,9 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 			var sqlParameters = CreateGetBranchesSqlParameters(accountsIdsDataTable, yearId, balanceArrangementId,
 				profitAndLossArrangementId);
 
-			var result = _dbContext.Database
+			return _dbContext.Database
 				.SqlQuery<AccountWithArrangementsDTO>("SELECT * FROM [FK].[GetAccountsPlanBranches](@accountsIds, @yearId, @balanceId, @profitId)", sqlParameters.ToArray())
 				.ToList();
-
-			return result;
 		}
 
 		/// <summary>
@@ -96,14 +93,13 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 			{
 				// Unlike the lookup above, a level whose type is greater than 0 matches any
 				// requested value. This lets accounts with typed analytics satisfy the check.
-				var account2 = dbContext.AccountsPlan.Any(x => x.rokId == yearId
+				return dbContext.AccountsPlan.Any(x => x.rokId == yearId
 							&& (prepAccount.Item1 == 0 || x.syntet == prepAccount.Item1)
 							&& ((x.wart1 == prepAccount.Item2 && x.typ1 < 1) || x.typ1 > 0)
 							&& ((x.wart2 == prepAccount.Item3 && x.typ2 < 1) || x.typ2 > 0)
 							&& ((x.wart3 == prepAccount.Item4 && x.typ3 < 1) || x.typ3 > 0)
 							&& ((x.wart4 == prepAccount.Item5 && x.typ4 < 1) || x.typ4 > 0)
 							&& ((x.wart5 == prepAccount.Item6 && x.typ5 < 1) || x.typ5 > 0));
-				return account2;
 			}
 		}
 
@@ -167,9 +163,8 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
 			using (FkApiDbContext dbContext = new FkApiDbContext())
 			{
-				var result = dbContext.Database.SqlQuery<bool>(@"select [FK].[fk_CheckIfAnyAccountTargetsMask](@rokId, @syntLike, @wart1Like, @wart2Like, @wart3Like, @wart4Like, @wart5Like)",
+				return dbContext.Database.SqlQuery<bool>(@"select [FK].[fk_CheckIfAnyAccountTargetsMask](@rokId, @syntLike, @wart1Like, @wart2Like, @wart3Like, @wart4Like, @wart5Like)",
 					sqlQueryParams.ToArray()).Single();
-				return result;
 			}
 		}
 

@@ -120,13 +120,11 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         {
             using (var context = new FkApiDbContext())
             {
-                var result = context.Database.SqlQuery<int>(
+                return context.Database.SqlQuery<int>(
                     "SELECT id FROM FK.DEKLZES WHERE typdekl = @declarationType AND okres <= @period AND stan >= @declarationStatus ORDER BY okres DESC, id DESC",
                     new System.Data.SqlClient.SqlParameter("@declarationType", declarationType),
                     new System.Data.SqlClient.SqlParameter("@declarationStatus", DeclarationStatus.Confirmed),
                     new System.Data.SqlClient.SqlParameter("@period", period)).FirstOrDefault();
-
-                return result;
             }
         }
 
@@ -137,12 +135,11 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         {
             using (var context = new FkApiDbContext())
             {
-                var result = context.Database.SqlQuery<int>(
+                return context.Database.SqlQuery<int>(
                     "SELECT id FROM FK.DEKLZES WHERE typdekl = @declarationType AND okres = @period AND stan >= @declarationStatus ORDER BY okres DESC, id DESC",
                     new System.Data.SqlClient.SqlParameter("@declarationType", declarationType),
                     new System.Data.SqlClient.SqlParameter("@declarationStatus", DeclarationStatus.Confirmed),
                     new System.Data.SqlClient.SqlParameter("@period", period)).FirstOrDefault();
-                return result;
             }
         }
 

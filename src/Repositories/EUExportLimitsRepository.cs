@@ -20,8 +20,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
     { 
       using (var dbc = new FkApiDbContext())
       {
-        var result = dbc.EUExportLimits.ToList();
-        return result;
+        return dbc.EUExportLimits.ToList();
       }
     }
 
@@ -34,8 +33,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
       using (var dbc = new FkApiDbContext())
       {
         // The row with Id 0 is always returned as well, whatever the year.
-        var result = dbc.EUExportLimits.Where(x => x.Year == year || x.Id == 0).ToList();
-        return result;
+        return dbc.EUExportLimits.Where(x => x.Year == year || x.Id == 0).ToList();
       }
     }
 

@@ -13,8 +13,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
       {
         // Contractor markers (super 110) map a null subtyp to 0 and, unlike the other lists, keep
         // subtyp 0. A marker is active when bit 128 of flag is set.
-        var result = context.Database.SqlQuery<Marker>("SELECT ISNULL(CONVERT(INT, [subtyp]),0) as 'Id', [kod] as 'Name', CONVERT(BIT, IIF(([flag] & 128) = 0, 0, 1)) as 'Active' FROM [FK].[AMXTFK] WHERE[super] = 110").ToList();
-        return result;
+        return context.Database.SqlQuery<Marker>("SELECT ISNULL(CONVERT(INT, [subtyp]),0) as 'Id', [kod] as 'Name', CONVERT(BIT, IIF(([flag] & 128) = 0, 0, 1)) as 'Active' FROM [FK].[AMXTFK] WHERE[super] = 110").ToList();
       }
     }
 
@@ -24,8 +23,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
       {
         // Register markers are those with super 101. Only rows with a positive subtyp are
         // returned.
-        var result = context.Database.SqlQuery<Marker>("SELECT CONVERT(INT, [subtyp]) as 'Id', [kod] as 'Name', CONVERT(BIT, IIF(([flag] & 128) = 0, 0, 1)) as 'Active' FROM [FK].[AMXTFK] WHERE[super] = 101 AND [subtyp] > 0").ToList();
-        return result;
+        return context.Database.SqlQuery<Marker>("SELECT CONVERT(INT, [subtyp]) as 'Id', [kod] as 'Name', CONVERT(BIT, IIF(([flag] & 128) = 0, 0, 1)) as 'Active' FROM [FK].[AMXTFK] WHERE[super] = 101 AND [subtyp] > 0").ToList();
       }
     }
 
@@ -34,8 +32,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
       using (var context = new FkApiDbContext())
       {
         // Settlement markers are those with super 200, limited to rows with a positive subtyp.
-        var result = context.Database.SqlQuery<Marker>("SELECT CONVERT(INT, [subtyp]) as 'Id', [kod] as 'Name', CONVERT(BIT, IIF(([flag] & 128) = 0, 0, 1)) as 'Active' FROM [FK].[AMXTFK] WHERE[super] = 200 AND [subtyp] > 0").ToList();
-        return result;
+        return context.Database.SqlQuery<Marker>("SELECT CONVERT(INT, [subtyp]) as 'Id', [kod] as 'Name', CONVERT(BIT, IIF(([flag] & 128) = 0, 0, 1)) as 'Active' FROM [FK].[AMXTFK] WHERE[super] = 200 AND [subtyp] > 0").ToList();
       }
     }
 
@@ -44,8 +41,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
       using (var context = new FkApiDbContext())
       {
         // Document markers are those with super 100, limited to rows with a positive subtyp.
-        var result = context.Database.SqlQuery<Marker>("SELECT CONVERT(INT, [subtyp]) as 'Id', [kod] as 'Name', CONVERT(BIT, IIF(([flag] & 128) = 0, 0, 1)) as 'Active' FROM [FK].[AMXTFK] WHERE[super] = 100 AND [subtyp] > 0").ToList();
-        return result;
+        return context.Database.SqlQuery<Marker>("SELECT CONVERT(INT, [subtyp]) as 'Id', [kod] as 'Name', CONVERT(BIT, IIF(([flag] & 128) = 0, 0, 1)) as 'Active' FROM [FK].[AMXTFK] WHERE[super] = 100 AND [subtyp] > 0").ToList();
       }
     }
   }

@@ -43,8 +43,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         {
             using (var context = new FkApiDbContext())
             {
-                var financialYears = context.Database.SqlQuery<FinancialYear>(baseSql).ToList();
-                return financialYears;
+                return context.Database.SqlQuery<FinancialYear>(baseSql).ToList();
             }
         }
 
@@ -53,8 +52,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
             using (var context = new FkApiDbContext())
             {
                 var sql = $"{baseSql} WHERE rokId=@yearId";
-                var year = context.Database.SqlQuery<FinancialYear>(sql, new SqlParameter("yearId", yearId)).FirstOrDefault();
-                return year;
+                return context.Database.SqlQuery<FinancialYear>(sql, new SqlParameter("yearId", yearId)).FirstOrDefault();
             }
         }
 
@@ -67,8 +65,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                 // sent, so the last day of a year still matches. If ranges overlapped,
                 // FirstOrDefault would pick an arbitrary row.
                 var sql = $"{baseSql} WHERE @date BETWEEN poczatek AND koniec";
-                var year = context.Database.SqlQuery<FinancialYear>(sql, new SqlParameter("date", date.Date)).FirstOrDefault();
-                return year;
+                return context.Database.SqlQuery<FinancialYear>(sql, new SqlParameter("date", date.Date)).FirstOrDefault();
             }
         }
 
@@ -120,8 +117,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
             // Fills any gaps between years. Example: years 2022-07-01..2023-06-30 and
             // 2023-07-01..2024-06-30 give 2022, 2023, 2024.
-            var years = Enumerable.Range(minYear, maxYear - minYear + 1).ToList();
-            return years;
+            return Enumerable.Range(minYear, maxYear - minYear + 1).ToList();
         }
 
         /// <summary>
@@ -133,8 +129,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
             using (var context = new FkApiDbContext())
             {
                 string sql = @"SELECT convert(int, [rokId]) as Id,[katalog] as Name FROM [FK].[FROK]";
-                var result = context.Database.SqlQuery<KeyValueDTO>(sql).ToList();
-                return result;
+                return context.Database.SqlQuery<KeyValueDTO>(sql).ToList();
 
             }
         }
@@ -151,11 +146,10 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                     WHERE [poczatek] <= datefromparts(@year, @month, DAY(EOMONTH(datefromparts(@year, @month, 1))))
                         AND [koniec] >= datefromparts(@year, @month, 1)";
 
-                var result = context.Database.SqlQuery<KeyValueDTO>(sql,
+                return context.Database.SqlQuery<KeyValueDTO>(sql,
                     new SqlParameter("year", year),
                     new SqlParameter("month", month)
                 ).FirstOrDefault();
-                return result;
 
             }
         }
@@ -212,9 +206,8 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
 					drop table #months";
 
-                var result = context.Database.SqlQuery<KeyValueDTO>(sql,
+                return context.Database.SqlQuery<KeyValueDTO>(sql,
                     new SqlParameter("yearId", yearId)).ToList();
-                return result;
 
             }
         }
@@ -260,11 +253,10 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 	                    END
 	                    as [Name]
                     FROM months";
-                var result = context.Database.SqlQuery<KeyValueDTO>(sql,
+                return context.Database.SqlQuery<KeyValueDTO>(sql,
                     new SqlParameter("year", year),
                     new SqlParameter("month", month)
                 ).ToList();
-                return result;
             }
         }
 
@@ -340,8 +332,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                 // 2024-02-10 gives 12*1 + 2 - 3 + 1 = 12.
                 var numMonths = 12 * (dates.EndDate.Year - dates.StartDate.Year) + dates.EndDate.Month - dates.StartDate.Month + 1;
                 var start = new DateTime(dates.StartDate.Year, dates.StartDate.Month, 1);
-                var periods = Enumerable.Range(0, numMonths).Select(t => start.AddMonths(t)).ToList();
-                return periods;
+                return Enumerable.Range(0, numMonths).Select(t => start.AddMonths(t)).ToList();
             }
         }
 
@@ -359,9 +350,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                 // True only when the year's cost scheme id is in the list the BillingPlan keeps
                 // for automatic accounts.
                 var costSchemaIdsForAutomaticAccounts = BusinessLayer.BillingPlanDomainModel.BillingPlan.CostSchemaIdsForAutomaticAccounts;
-                var contains = costSchemaIdsForAutomaticAccounts.Contains(costSchemaId);
-
-                return contains;
+                return costSchemaIdsForAutomaticAccounts.Contains(costSchemaId);
             }
         }
 

@@ -13,8 +13,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
             {
                 // Provinces are the active STElements of kind 36, with the highest Position first.
                 string sql = @"SELECT [ElementId] as Id ,[Title] as Name ,[Shortcut] as Shortcut FROM [SSCommon].[STElements] where ElementKindId = 36 and Active = 1 Order by Position DESC";
-                var result = context.Database.SqlQuery<Province>(sql).ToList();
-                return result;
+                return context.Database.SqlQuery<Province>(sql).ToList();
             }
         }
     }

@@ -26,12 +26,10 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                 // ProjectTo maps inside the SQL query, so only the columns used by the DTO mapping
                 // are selected; AsNoTracking skips change tracking because the results are
                 // read-only.
-                var data =  context.VatRegisterDefinitions
+                return context.VatRegisterDefinitions
                     .AsNoTracking()
                     .ProjectTo<VatRegisterDefinitionDTO>(_mapper.ConfigurationProvider)
                     .ToList();
-
-                return data;
             }
         }
 
@@ -39,13 +37,11 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         {
             using (var context = new FkApiDbContext())
             {
-                var data = context.VatRegisterDefinitions
+                return context.VatRegisterDefinitions
                     .AsNoTracking()
                     .Where(x => x.Zablok == 0)
                     .ProjectTo<VatRegisterDefinitionDTO>(_mapper.ConfigurationProvider)
                     .ToList();
-
-                return data;
             }
         }
 
@@ -53,13 +49,11 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         {
             using (var context = new FkApiDbContext())
             {
-                var data = context.VatRegisterDefinitions
+                return context.VatRegisterDefinitions
                     .AsNoTracking()
                     .Where(x => x.Id == id)
                     .ProjectTo<VatRegisterDefinitionDTO>(_mapper.ConfigurationProvider)
                     .FirstOrDefault();
-
-                return data;
             }
         }
     }
