@@ -67,9 +67,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
             // level shows each branch once.
             var accountsParametersData = this.CreateParametersTable(accountsMarkersParameters, true);
 
-            var accountsMarkersCardIndexDtoList = this.ExecuteDatabaseQuery(null, accountsParametersData, TreeMode.MainElementsForTree, jpkKrPdSettings.BalanceArrangement.Value, jpkKrPdSettings.ProfitAndLossArrangement.Value, false);
-
-            return accountsMarkersCardIndexDtoList;
+            return this.ExecuteDatabaseQuery(null, accountsParametersData, TreeMode.MainElementsForTree, jpkKrPdSettings.BalanceArrangement.Value, jpkKrPdSettings.ProfitAndLossArrangement.Value, false);
         }
 
         /// <summary>
@@ -93,15 +91,13 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
                 var accountsParametersData = this.CreateParametersTable(accountsMarkersParametersChild);
 
-                var accountsMarkersCardIndexDtoList = this.ExecuteDatabaseQuery(
+                return this.ExecuteDatabaseQuery(
                     accountsMarkersCardIndexDTO,
                     accountsParametersData,
                     TreeMode.ChildElementsForTree,
                     jpkKrPdSettings.BalanceArrangement.Value,
                     jpkKrPdSettings.ProfitAndLossArrangement.Value,
                     readKrExtMarkers);
-
-                return accountsMarkersCardIndexDtoList;
             }
             else
             {
@@ -121,15 +117,13 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
             var accountsParametersData = this.CreateParametersTable(accountsMarkersParameters);
 
-            var accountsMarkersCardIndexDtoList = this.ExecuteDatabaseQuery(
+            return this.ExecuteDatabaseQuery(
                 null,
                 accountsParametersData,
                 TreeMode.AccountsWithAssignedPositionList,
                 jpkKrPdSettings.BalanceArrangement.Value,
                 jpkKrPdSettings.ProfitAndLossArrangement.Value,
                 readKrExtMarkers);
-
-            return accountsMarkersCardIndexDtoList;
         }
 
         private IEnumerable<AccountsMarkersCardIndexDTO> ExecuteDatabaseQuery(AccountsMarkersCardIndexDTO accountsMarkersCardIndexDTO, DataTable parametersTable, TreeMode treeMode, int balanceArrangementId, int profitAndLossArrangementId, bool readKrExtMarkers)
@@ -189,13 +183,11 @@ namespace PrilaDex.FK.Api.DAL.Repositories
             // Execute the query with connection and SQL parameters
             try
             {
-                var result = _context.Database
+                return _context.Database
                     .SqlQuery<AccountsMarkersCardIndexDTO>(
                         @"SELECT * FROM [FK].[AccountsMarkersGetDictionaryOrCardIndexBranch](@yearId, @parentAccountId, @parentAccount, @parentAccountShortcut, @parentSynthetics, @parentLevel1, @parentLevel2, @parentLevel3, @parentLevel4, @parentLevel5, @readKrExtMarkers)",
                         sqlParameters.ToArray())
                     .ToList();
-
-                return result;
             }
             catch (SqlException e) when (e.Number == -2)
             {
@@ -382,7 +374,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
         private List<SqlParameter> CreateSqlParameters(AccountsMarkersCardIndexDTO accountsMarkersCardIndexDTO, DataTable parametersTable, TreeMode treeMode, int balanceArrangementId, int profitAndLossArrangementId, bool readKrExtMarkers)
         {
-            var sqlParameters = new List<SqlParameter>()
+            return new List<SqlParameter>()
             {
                 new SqlParameter("@params", SqlDbType.Structured) { Value = parametersTable, TypeName = "[FK].[AccountsMarkersViewParametersType]" },
                 new SqlParameter("@treeMode", SqlDbType.SmallInt) { Value = (short)treeMode },
@@ -391,8 +383,6 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                 new SqlParameter("@profitId", SqlDbType.Int) { Value = profitAndLossArrangementId },
                 new SqlParameter("@readKrExtMarkers", SqlDbType.Bit) { Value = readKrExtMarkers },
             };
-
-            return sqlParameters;
         }
 
         private bool IsMatch(string input, string pattern)

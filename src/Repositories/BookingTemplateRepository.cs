@@ -27,7 +27,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         /// </summary>
         private BookingTemplateDTO BuildBookingTemplateDTO(Dokumenty wzorzec, NazwaWzorcaLubZnacznika nazwaWzorcaLubZnacznika)
         {
-            var dto = new BookingTemplateDTO
+            return new BookingTemplateDTO
             {
                 Id = wzorzec.Id,
                 Pattern = (DocumentPattern)wzorzec.Wzorzec,
@@ -38,8 +38,6 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                 VatRegisters = _mapper.Map<List<BusinessLayer.DTO.VatRegisterDTO>>(wzorzec.RejestryVat),
                 AccountingRecords = _mapper.Map<List<BusinessLayer.DTO.AccountingRecordDTO>>(wzorzec.Zapisy)
             };
-
-            return dto;
         }
 
         public BookingTemplateRepository(IFactory<IMapper> mapperFactory, ILogger<BookingTemplateRepository> logger)
@@ -163,9 +161,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                                   // is done in memory. A tuple HashSet cannot be translated to
                                   // SQL, and checking it after the query keeps the SQL a plain IN
                                   // list per column.
-                                  var bindings = query.ToList().Where(x => batchHashSet.Contains((x.Nip, x.Kind, x.Type))).ToList();
-
-                                  return bindings;
+                                  return query.ToList().Where(x => batchHashSet.Contains((x.Nip, x.Kind, x.Type))).ToList();
                               })
                               .GroupBy(x => (x.Nip, x.Kind, x.Type))
                               .ToDictionary(g => g.Key, g => (g.First().TemplateId, g.First().Nazwa));
@@ -222,9 +218,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                             // Here too the query filters each column on its own and can return
                             // cross combinations, so the exact tuple check removes rows whose key
                             // was not asked for.
-                            var results = query.ToList().Where(r => batchHashSet.Contains((r.Nip, r.Kind, r.Type))).ToList();  // Validate exact (Nip, Kind, Type) pair.
-
-                            return results;
+                            return query.ToList().Where(r => batchHashSet.Contains((r.Nip, r.Kind, r.Type))).ToList();  // Validate exact (Nip, Kind, Type) pair.
                         })
                         .ToList();
 
@@ -250,7 +244,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                                                                   .ToList())
                                    .ToDictionary(a => a.Id);
 
-                    var x = bindings
+                    return bindings
                               .Where(r => wzorce.ContainsKey(r.TemplateId))  // The template may be gone while its binding in KsefWzorceUzgodnienia remains
                               .GroupBy(r => (r.Nip, r.Kind, r.Type))         // A (Nip, Kind, Type) key may be bound to more than one template; the first one is taken
                               .ToDictionary(g => g.Key, g =>
@@ -264,8 +258,6 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
                                   return this.BuildBookingTemplateDTO(wzorzec, nazwaWzorcaLubZnacznika);
                               });
-
-                    return x;
                 }
             }
             catch (Exception ex)

@@ -123,12 +123,11 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
                 // The column order and types above must match the server table type
                 // FK.tKsefNumberAndDate, because structured parameters are matched by position.
-                var parameter = new SqlParameter("@ksefData", SqlDbType.Structured)
+                return new SqlParameter("@ksefData", SqlDbType.Structured)
                                     {
                                         TypeName = "FK.tKsefNumberAndDate",
                                         Value    = table,
                                     };
-                return parameter;
             }
 
             var ksefDataParameter = GetSqlParameter();
@@ -141,12 +140,10 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
             using (var db = new FkApiDbContext())
             {
-                var result = db.Database.SqlQuery<KSeFDataUpdateResult>(
+                return db.Database.SqlQuery<KSeFDataUpdateResult>(
                                    "FK.UpdateKsefDataAndJpkV7Attributes @ksefData",
                                    ksefDataParameter)
                                .FirstOrDefault();
-
-                return result;
             }
         }
 
@@ -159,11 +156,10 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                 var ksefNoDash = ksefNumber.Replace("-", "");
                 // AsNoTracking and ProjectTo keep these reads from tracking entities; only the DTO
                 // columns are queried.
-                var result = db.Documents.AsNoTracking()
+                return db.Documents.AsNoTracking()
                                .Where(d => d.Id!= documentId && string.Compare(d.NumerKsef.Replace("-", ""), ksefNoDash) == 0)
                                .ProjectTo<DocumentDTO>(_mapper.ConfigurationProvider)
                                .ToList();
-                return result;
             }
         }
 
@@ -172,13 +168,11 @@ namespace PrilaDex.FK.Api.DAL.Repositories
             using (var db = new FkApiDbContext())
             {
                 // Both id and year must match; a document from another year gives null.
-                var result = db.Documents.AsNoTracking()
+                return db.Documents.AsNoTracking()
                                .Where(d => d.Id == documentId &&
                                            d.RokId == yearId)
                                .ProjectTo<DocumentDTO>(_mapper.ConfigurationProvider)
                                .FirstOrDefault();
-
-                return result;
             }
         }
 
@@ -188,12 +182,10 @@ namespace PrilaDex.FK.Api.DAL.Repositories
             {
                 // Returns null when no document has this archive identifier; if several match,
                 // which one comes first is not specified.
-                var result = db.Documents.AsNoTracking()
+                return db.Documents.AsNoTracking()
                                .Where(d => d.GuidEarch == guid)
                                .ProjectTo<DocumentDTO>(_mapper.ConfigurationProvider)
                                .FirstOrDefault();
-
-                return result;
             }
         }
 
@@ -226,9 +218,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
                 // The output parameter is filled only after ExecuteSqlCommand returns, so this
                 // read must follow the call; it throws if the procedure left the value as DBNull.
-                int id = (int)sqlParameters.Single(p => p.ParameterName == "@id").Value;
-
-                return id;
+                return (int)sqlParameters.Single(p => p.ParameterName == "@id").Value;
             }
         }
 
@@ -236,7 +226,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         {
             // Nullable values are sent as DBNull.Value because a SqlParameter holding plain null
             // is not sent to the server at all, and the positional call would then fail.
-            var sqlParameters = new[]
+            return new[]
                                         {
                                             new SqlParameter("@rokId",       documentsDTO.YearId),
                                             new SqlParameter("@zrodlo",      documentsDTO.Source),
@@ -305,8 +295,6 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                                                 Direction = ParameterDirection.Output,
                                             },
                                         };
-
-            return sqlParameters;
         }
 
         /// <summary>
@@ -334,15 +322,13 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         private SqlParameter[] CreateSqlParametersForMaxRegistrationNumber(
             short yearId, string shortcut, short period, int type)
         {
-            var sqlParameters = new[]
+            return new[]
                                         {
                                             new SqlParameter("@rokId", yearId),
                                             new SqlParameter("@skrot", shortcut),
                                             new SqlParameter("@okres", period),
                                             new SqlParameter("@typ", type),
                                         };
-
-            return sqlParameters;
         }
 
         /// <summary>
@@ -364,14 +350,12 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
         private SqlParameter[] CreateSqlParametersForFullEvidenceNumber(short yearId, int documentId)
         {
-            var sqlParameters = new[]
+            return new[]
                                 {
                                     new SqlParameter("@rokId", yearId),
                                     new SqlParameter("@dokId", documentId),
                                     new SqlParameter("@prefix", 1),
                                 };
-
-            return sqlParameters;
         }
 
         public int ReadNextDocumentNumber(short yearId, string shortcut, DateTime dateFrom, DateTime dateTo)
@@ -380,15 +364,13 @@ namespace PrilaDex.FK.Api.DAL.Repositories
             {
                 // Max over an empty set of nullable numbers yields null, so "+ 1" stays null and
                 // the result falls back to 1; with existing numbers 4 and 7 the result is 8.
-                var result = db.Documents.AsNoTracking()
+                return db.Documents.AsNoTracking()
                                .Where(d => d.RokId                  == yearId &&
                                            d.Skrot                  == shortcut &&
                                            d.Dataokr                >= dateFrom &&
                                            d.Dataokr                <  dateTo)
                                .Max(d => (int?)d.Numer)
                               + 1 ?? 1;
-
-                return result;
             }
         }
 

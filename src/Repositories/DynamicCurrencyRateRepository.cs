@@ -22,12 +22,9 @@ namespace PrilaDex.FK.Api.DAL.Repositories
             DataClassName = "ExchangeRates";
             DataSchemaName = "FK";
 
-            var className = DataClassName;
-            var schemaName = DataSchemaName;
-            var dynamicPropertiesDataFromSchema = GetDynamicPropertiesData();
             // The field list must match the table columns by name and type, or the dynamic query
             // cannot map rows.
-            Initialize(className, schemaName, dynamicPropertiesDataFromSchema);
+            Initialize(DataClassName, DataSchemaName, GetDynamicPropertiesData());
         }
 
         /// <summary>

@@ -148,8 +148,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
       if (type == DeclarationType.None)
         return 0;
 
-      var value = ((int)type + DECLARATION_OFFSET);
-      return value;
+      return (int)type + DECLARATION_OFFSET;
     }
 
     /// <summary>
