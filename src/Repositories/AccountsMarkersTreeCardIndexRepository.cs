@@ -322,12 +322,12 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                 // Only a trailing '*' on the last segment counts. For example, "201-1*" qualifies,
                 // but "201*-1" does not.
                 bool fromLastPositionExists = positions.Count > 0 ? positions[positions.Count - 1].EndsWith("*") : false;
-                bool onlyPostitions = accountsMarkersParameters.ShowOnlyAssignedPositions.Value && fromLastPositionExists;
+                bool onlyPositions = accountsMarkersParameters.ShowOnlyAssignedPositions.Value && fromLastPositionExists;
 
                 // "19.1*" - останні позиції порожні, ставлю  '%',    позиція '0' не дозволить вибрати останні позиції прибутку і збитку.
                 for (int i = positions.Count; i < rv.Columns.Count - 2; i++)
                 {
-                    row[$"position{i}"] = onlyPostitions ? "%" : "0";
+                    row[$"position{i}"] = onlyPositions ? "%" : "0";
                 }
 
                 rv.Rows.Add(row);

@@ -30,9 +30,9 @@ namespace PrilaDex.FK.Api.DAL.Repositories
            FROM fk.POLADEKL";
 
         // od tego numeru pola zaczynaja sie numery pol w DEKL
-        private static int minFieldoNoDEKL = 1000;
+        private static int minFieldNoDEKL = 1000;
         // od tego numeru zaczynaja sie numery pol o dodatkowych wlasciwosciach z pliku wzorca (w klasie PolaDekl z kolumna Rozszerzone = 1)
-        private static int minFieldoNoEXTDEKL = 5000;
+        private static int minFieldNoEXTDEKL = 5000;
 
         #endregion Prywatne
 
@@ -86,15 +86,15 @@ namespace PrilaDex.FK.Api.DAL.Repositories
             if (toSave)
             {
                 // Numbers above 1000 are taken as already stored and are not changed.
-                if (fieldNo > minFieldoNoDEKL) return fieldNo;
-                else return fieldNo * 10 + minFieldoNoDEKL;
+                if (fieldNo > minFieldNoDEKL) return fieldNo;
+                else return fieldNo * 10 + minFieldNoDEKL;
             }
             else // !toSave
             {
                 // Stored numbers above 5000, or not ending in 0, have no user form and are
                 // returned unchanged.
-                if (fieldNo > minFieldoNoEXTDEKL || fieldNo % 10 > 0) return fieldNo;
-                else return (fieldNo - minFieldoNoDEKL) / 10;
+                if (fieldNo > minFieldNoEXTDEKL || fieldNo % 10 > 0) return fieldNo;
+                else return (fieldNo - minFieldNoDEKL) / 10;
             }
         }
 
