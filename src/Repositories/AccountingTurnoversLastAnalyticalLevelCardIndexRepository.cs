@@ -109,30 +109,30 @@ namespace PrilaDex.FK.Api.DAL.Repositories
             table.Columns.Add("position4");
             table.Columns.Add("position5");
             table.Columns.Add("uniqueId");
-            foreach (var a in accounts)
+            foreach (var account in accounts)
             {
-                var row = a.Split('-').ToList();
+                var positions = account.Split('-').ToList();
           
                 var newRow = table.NewRow();
                 
-                newRow["account"] = a;
+                newRow["account"] = account;
                 newRow["yearId"] = _dateProvider.GetCurrentYearId();
                 newRow["uniqueId"] = GetUniqueIdFor(accountingTurnoversLastAnalyticalLevelDocument);
 
-                for (int i = 0; i < row.Count; i++)
+                for (int i = 0; i < positions.Count; i++)
                 {
                     if (i > 5)
                     {
-                        newRow[$"position{5}"] = newRow[$"position{5}"]?.ToString() + row[i].Replace("*", "%").Replace("?", "_");
+                        newRow[$"position{5}"] = newRow[$"position{5}"]?.ToString() + positions[i].Replace("*", "%").Replace("?", "_");
                     }
                     else
                     {
-                        newRow[$"position{i}"] = row[i].Replace("*", "%").Replace("?", "_");
+                        newRow[$"position{i}"] = positions[i].Replace("*", "%").Replace("?", "_");
                     }
                 }
 
                 //fill rest columns with default values
-                for (int i = row.Count; i < table.Columns.Count - 3/*year id, unique id i account*/; i++)
+                for (int i = positions.Count; i < table.Columns.Count - 3/*year id, unique id i account*/; i++)
                 {
                     newRow[$"position{i}"] = "0";
                 }

@@ -292,14 +292,14 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                 accountList = this.RemoveChildren(accountList);
             }
 
-            var rv = this.CreateAccountDataTable();
+            var parametersTable = this.CreateAccountDataTable();
 
             // Position columns count is equal to 6, but we have to recognize it and set "0" to "%" from last position.
 
             foreach (var account in accountList)
             {
                 var positions = account.Split('-').ToList();
-                var row = rv.NewRow();
+                var row = parametersTable.NewRow();
 
                 row["account"] = account;
                 row["yearId"] = this._dateProvider.GetCurrentYearId();
@@ -309,9 +309,9 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                     // With eight columns, Count - 3 is 5, so segments past the sixth all join
                     // position5 with no separator. For example, "201-1-2-3-4-5-6" gives position5
                     // = "56".
-                    if (i > rv.Columns.Count - 3)
+                    if (i > parametersTable.Columns.Count - 3)
                     {
-                        row[$"position{rv.Columns.Count - 3}"] = (row[$"position{rv.Columns.Count - 3}"]?.ToString() + positions[i].Replace("*", "%").Replace("?", "_"));
+                        row[$"position{parametersTable.Columns.Count - 3}"] = (row[$"position{parametersTable.Columns.Count - 3}"]?.ToString() + positions[i].Replace("*", "%").Replace("?", "_"));
                     }
                     else
                     {
@@ -325,15 +325,15 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                 bool onlyPositions = accountsMarkersParameters.ShowOnlyAssignedPositions.Value && fromLastPositionExists;
 
                 // "19.1*" - останні позиції порожні, ставлю  '%',    позиція '0' не дозволить вибрати останні позиції прибутку і збитку.
-                for (int i = positions.Count; i < rv.Columns.Count - 2; i++)
+                for (int i = positions.Count; i < parametersTable.Columns.Count - 2; i++)
                 {
                     row[$"position{i}"] = onlyPositions ? "%" : "0";
                 }
 
-                rv.Rows.Add(row);
+                parametersTable.Rows.Add(row);
             }
 
-            return rv;
+            return parametersTable;
         }
 
         /// <summary>

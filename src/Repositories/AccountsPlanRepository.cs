@@ -363,11 +363,11 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 					// The result is ORed in, so "4??" also matches against "??". This throws on an
 					// empty first segment.
 					string newMask = maskPart.Substring(1);
-					var yearTypExp = GetExpressions4Mask((newMask == string.Empty) ? "*" : newMask, itemExpression,
+					var shortenedMaskExp = GetExpressions4Mask((newMask == string.Empty) ? "*" : newMask, itemExpression,
 						GetPlanKontProperty4Level(accountLevel, itemExpression));
-					if (yearTypExp != null)
+					if (shortenedMaskExp != null)
 					{
-						tmpExp = Expression.Or(tmpExp, yearTypExp);
+						tmpExp = Expression.Or(tmpExp, shortenedMaskExp);
 					}
 				}
 				expBinaries.Add(tmpExp);
@@ -400,8 +400,8 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 			// equals 7.
 			if (int.TryParse(maskElement, out idx))
 			{
-				var yearMemberExpression = Expression.Constant(idx);
-				return Expression.Equal(planProperty, yearMemberExpression);
+				var maskValueExpression = Expression.Constant(idx);
+				return Expression.Equal(planProperty, maskValueExpression);
 			}
 			odx = 0;
 			int idm = 0;

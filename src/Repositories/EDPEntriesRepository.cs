@@ -44,8 +44,8 @@ namespace PrilaDex.FK.Api.DAL.Repositories
             var query = string.Empty;
             if (!string.IsNullOrEmpty(subquery))
             {
-                var query2 = RemoveNvarchars(subquery);
-                query = string.Concat("WHERE ", query2);
+                var condition = RemoveNvarchars(subquery);
+                query = string.Concat("WHERE ", condition);
             }
 
             using (var context = new FkApiDbContext())
@@ -64,8 +64,8 @@ namespace PrilaDex.FK.Api.DAL.Repositories
             var query = string.Empty;
             if (!string.IsNullOrEmpty(subquery))
             {
-                var query2 = RemoveNvarchars(subquery);
-                query = string.Concat("WHERE ", query2);
+                var condition = RemoveNvarchars(subquery);
+                query = string.Concat("WHERE ", condition);
             }
 
             using (var context = new FkApiDbContext())
@@ -117,8 +117,8 @@ namespace PrilaDex.FK.Api.DAL.Repositories
             if (!string.IsNullOrEmpty(subquery))
             {
 
-                var query2 = RemoveNvarchars(subquery);
-                query = string.Concat("WHERE ", query2);
+                var condition = RemoveNvarchars(subquery);
+                query = string.Concat("WHERE ", condition);
             }
             using (var context = new FkApiDbContext())
             {
