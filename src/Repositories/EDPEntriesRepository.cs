@@ -80,7 +80,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         private string RemoveNvarchars(string subquery)
         {
             var regex = @"N'\w+'";
-            return Regex.Replace(subquery, regex, (MatchEvaluator)RemoveNvarcharIndicator);
+            return Regex.Replace(subquery, regex, RemoveNvarcharIndicator);
         }
 
         /// <summary>
