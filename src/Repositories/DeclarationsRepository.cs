@@ -76,12 +76,12 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         /// <summary>
         /// Returns null when no declaration has the id.
         /// </summary>
-        DeclarationDTO IDeclarationsRepository.ReadDeclaration(int declarationsIds)
+        DeclarationDTO IDeclarationsRepository.ReadDeclaration(int declarationId)
         {
             DeclarationDTO declarationDTO = null;
             using (var context = new FkApiDbContext())
             {
-                declarationDTO = context.Declarations.Where(d => d.Id == declarationsIds).FirstOrDefault();
+                declarationDTO = context.Declarations.Where(d => d.Id == declarationId).FirstOrDefault();
             }
             return declarationDTO;
         }

@@ -51,7 +51,7 @@ namespace PrilaDex.FK.Api.DAL.Tests.Declarations
 
             public IQueryable<DeclarationsCardIndexDTO> ReadAll<T>() => throw new NotSupportedException();
             public IEnumerable<DeclarationDTO> ReadDeclarations(ICollection<int> declarationsIds) => throw new NotSupportedException();
-            public DeclarationDTO ReadDeclaration(int declarationsIds) => throw new NotSupportedException();
+            public DeclarationDTO ReadDeclaration(int declarationId) => throw new NotSupportedException();
             public IResult DeleteEDeclaration(CIdentifier identifier) => throw new NotSupportedException();
             public IResult DeleteJPKRaport(Guid guid, bool ignoreCancellingErrors) => throw new NotSupportedException();
             public int GetLastConfirmedDeclarationId(DeclarationType declarationType, DateTime period) => throw new NotSupportedException();

@@ -17,7 +17,7 @@ namespace PrilaDex.FK.Api.Interfaces.Repositories
 
         IEnumerable<DeclarationDTO> ReadDeclarations(ICollection<int> declarationsIds);
 
-        DeclarationDTO ReadDeclaration(int declarationsIds);
+        DeclarationDTO ReadDeclaration(int declarationId);
 
         IList<DeclarationAttachmentDTO> ReadDeclarationAttachments(int declarationId);
 
