@@ -12,7 +12,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
         /// <summary>
         /// Each call opens and disposes its own context, so returned entities are not tracked.
         /// </summary>
-        public IEnumerable<BankingOperation> ReadBankingOperations(DateTime from, DateTime to, bool showOnlyDiscrepancies, int contratorId)
+        public IEnumerable<BankingOperation> ReadBankingOperations(DateTime from, DateTime to, bool showOnlyDiscrepancies, int contractorId)
         {
             using (var context = new FkApiDbContext())
             {
@@ -23,7 +23,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                     new SqlParameter("from", from),
                     new SqlParameter("to", to),
                     new SqlParameter("showOnlyDiscrepancies", showOnlyDiscrepancies),
-                    new SqlParameter("contratorsId", contratorId)
+                    new SqlParameter("contratorsId", contractorId)
                     ).ToList();
             }
         }

@@ -9,6 +9,6 @@ namespace PrilaDex.FK.Api.Interfaces.Repositories
     /// </summary>
     public interface IBankingOperationsRepository
     {
-        IEnumerable<BankingOperation> ReadBankingOperations(DateTime from, DateTime to, bool showOnlyDiscrepancies, int contratorId);
+        IEnumerable<BankingOperation> ReadBankingOperations(DateTime from, DateTime to, bool showOnlyDiscrepancies, int contractorId);
     }
 }
