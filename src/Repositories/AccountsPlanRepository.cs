@@ -259,11 +259,9 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 
 					// Single on a TOP 1 result throws when no row exists. The catch turns that
 					// into null; any other failure goes on to the caller.
-					var synt = dbContext.Database
+					return dbContext.Database
 							.SqlQuery<int>(@"SELECT TOP 1 [synt] FROM FK.KontaSpec WHERE typ=@type AND rokId=@yearId", parameters.ToArray())
 							.Single();
-
-					return synt;
 				}
 			}
 			catch (InvalidOperationException)
