@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Text.RegularExpressions;
-using RmkEntities = PrilaDex.FK.Api.BusinessLayer.Entities;
+using PrilaDex.FK.Api.BusinessLayer.Entities;
 
 namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
 {
@@ -49,7 +49,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
 
                 // The database filter is only a substring test on the synthetic segment. The exact
                 // segment-by-segment match runs in memory afterwards.
-                List<RmkEntities.RMK_BillingPlanAccount> dbAccount = context.BillingPlanAccountDbos
+                List<RMK_BillingPlanAccount> dbAccount = context.BillingPlanAccountDbos
                    .AsNoTracking()
                    .Where(x => x.RokId == yearId && x.FullAccountName.Contains(syntAccount))
                    .ToList();
@@ -66,7 +66,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
             }
         }
 
-        public IEnumerable<RmkEntities.RMK_BillingPlanAccount> ReadAllForYearId(short yearId)
+        public IEnumerable<RMK_BillingPlanAccount> ReadAllForYearId(short yearId)
         {
             using (RmkDbContext context = new RmkDbContext())
             {
@@ -103,7 +103,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
             }
         }
 
-        public void Update(IEnumerable<RmkEntities.RMK_BillingPlanAccount> accounts)
+        public void Update(IEnumerable<RMK_BillingPlanAccount> accounts)
         {
             using (RmkDbContext context = new RmkDbContext())
             {
@@ -130,7 +130,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
 
             using (RmkDbContext context = new RmkDbContext())
             {
-                List<RmkEntities.RMK_BillingPlanAccount> dbAccount = context.BillingPlanAccountDbos
+                List<RMK_BillingPlanAccount> dbAccount = context.BillingPlanAccountDbos
                    .AsNoTracking()
                    .Where(x => x.RokId == yearId)
                    .ToList();
