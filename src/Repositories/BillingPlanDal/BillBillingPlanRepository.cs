@@ -575,7 +575,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
             int idDlaRozliczen = 0;
             // The regex matches a "4" followed by two digits and nothing else, so 400 matches and
             // 1400 or 4000 don't.
-            bool huj = Consts.Is4xxAccountNumber(syntRozlicz.ToString());
+            bool is4xxSettlementAccount = Consts.Is4xxAccountNumber(syntRozlicz.ToString());
             if (stronaTworz == Consts.HaveSide)
             {
                 dok.Zapis[@"synt"] = syntTworz;
@@ -599,7 +599,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
                 dok.Zapis[@"synt"] = syntRozlicz;
                 // Only settlement-account entries get the parallel marker, and only when automatic
                 // additional records exist for the group.
-                if (huj && hasAdditionalAutomaticRecords)
+                if (is4xxSettlementAccount && hasAdditionalAutomaticRecords)
                 {
                     dok.Zapis[@"zapisRownolegly"] = Consts.ParallelAutomaticCreationRecordId;
                 }
@@ -627,7 +627,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
             if (stronaTworz != Consts.DueSide)
             {
                 dok.Zapis[@"synt"] = syntRozlicz;
-                if (huj && hasAdditionalAutomaticRecords)
+                if (is4xxSettlementAccount && hasAdditionalAutomaticRecords)
                 {
                     dok.Zapis[@"zapisRownolegly"] = Consts.ParallelAutomaticCreationRecordId;
                 }
@@ -886,14 +886,14 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
             IReadOnlyCollection<RmkItem> dimensionedItems = null)
         {
             dok.Zapis.Insert();
-            var huj = Consts.Is4xxAccountNumber(syntRozlicz.ToString());
+            var is4xxSettlementAccount = Consts.Is4xxAccountNumber(syntRozlicz.ToString());
 
             dok.Zapis[@"pozycja"] = pozycja;
             dok.Zapis[@"rozbicie"] = rozbicie;
             dok.Zapis[@"kwota"] = kwotaRozlicz;
             dok.Zapis[@"strona"] = strona;
             dok.Zapis[@"synt"] = syntRozlicz;
-            if (huj && hasAdditionalAutomaticRecords)
+            if (is4xxSettlementAccount && hasAdditionalAutomaticRecords)
             {
                 dok.Zapis[@"zapisRownolegly"] = Consts.ParallelAutomaticCreationRecordId;
             }
