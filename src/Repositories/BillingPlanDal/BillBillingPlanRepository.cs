@@ -939,9 +939,9 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
             dok[@"dataOper"] = dataDok > posintingDate ? posintingDate : dataDok;
             dok[@"kwota"] = kwota;
 
-            MXDokFKForte.DocErrors ert = new MXDokFKForte.DocErrors();
+            MXDokFKForte.DocErrors errors = new MXDokFKForte.DocErrors();
             dok.Validate();
-            if (!CheckErrors(ert, @"Kontrola poprawności dokumentu"))
+            if (!CheckErrors(errors, @"Kontrola poprawności dokumentu"))
             {
                 return BillBillingPlanResult.Negative;
             }
@@ -950,7 +950,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
             // plan rows are left unmarked.
             if (dok.Insert() <= 0)
             {
-                CheckErrors(ert, @"Błąd zapisu dokumentu do bazy FK");
+                CheckErrors(errors, @"Błąd zapisu dokumentu do bazy FK");
                 return BillBillingPlanResult.DocumentSaveToDatabaseError;
             }
 
@@ -997,9 +997,9 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
                     // Changing the order of Dimensions changes which column receives each symbol.
                     var wymiarNumber = 1;
 
-                    foreach (var dimensionValuePairedUiss in rmkItemDivision.Dimensions)
+                    foreach (var dimensionValuePair in rmkItemDivision.Dimensions)
                     {
-                        dok.Zapis.Wymiar[$"WYMIAR{wymiarNumber:00}"] = dimensionValuePairedUiss.Value.Symbol;
+                        dok.Zapis.Wymiar[$"WYMIAR{wymiarNumber:00}"] = dimensionValuePair.Value.Symbol;
                         wymiarNumber++;
                     }
                 }
