@@ -631,16 +631,15 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
 
 			foreach (var document in correctionDocuments)
 			{
-				// This value holds the settlement account and not a side; the side is copied from
-				// the plan's creation document for every correction.
-				var strona = new DocumentAccount(document.zapisRozliczSynt, document.zapisRozliczPoz1, document.zapisRozliczPoz2, document.zapisRozliczPoz3, document.zapisRozliczPoz4, document.zapisRozliczPoz5);
+				// The side is copied from the plan's creation document for every correction.
+				var settlementAccount = new DocumentAccount(document.zapisRozliczSynt, document.zapisRozliczPoz1, document.zapisRozliczPoz2, document.zapisRozliczPoz3, document.zapisRozliczPoz4, document.zapisRozliczPoz5);
 				var correctionDocument =
 					BillingPlanCorrectionDocument.New(document.dokRozliczId.Value,
 													  document.zapisRozliczIdDlaRozliczen.Value,
 													  document.dokRozliczRokId.Value,
 													  new Money((decimal)document.kwota, Currency.Zl),
 													  new DocumentSide(billingPlan.BillingPlanCreationDocumentSide.DocumentSideValue),
-													  strona,
+													  settlementAccount,
 													  document.data,
 													  document.tresc);
 
