@@ -319,7 +319,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
 					planDocumentDbo.dokRozliczRokId = a.x.DocumentYearId;
 					planDocumentDbo.zapisRozliczIdDlaRozliczen = a.x.DocumentRecordId;
 
-					planDocumentDbo.dokRozliczBufor = default(byte?);
+					planDocumentDbo.dokRozliczBufor = null;
 
 					planDocumentDbo.zapisRozliczSynt = a.positionSettledRecords[0];
 					planDocumentDbo.zapisRozliczPoz1 = a.positionSettledRecords.Count >= 2 ? a.positionSettledRecords[1] : 0;
