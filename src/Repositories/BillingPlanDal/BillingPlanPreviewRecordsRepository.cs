@@ -317,7 +317,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
                         Cost = (decimal) column.Cost.Value,
                         IsBilled = column.IsBilled,
                         BillingDocumentId = column.BillingDocumentId,
-                        BillingDocumentYearId = (int?) column.BillingDocumentYearId,
+                        BillingDocumentYearId = column.BillingDocumentYearId,
                         Month = month
                     });
                     // The planned debit balance goes down by every planned instalment, billed or
@@ -336,7 +336,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
                         Cost = (decimal) rec.Cost.Value,
                         IsBilled = rec.IsBilled,
                         BillingDocumentId = rec.BillingDocumentId,
-                        BillingDocumentYearId = (int?) rec.BillingDocumentYearId,
+                        BillingDocumentYearId = rec.BillingDocumentYearId,
                         Month = month
                     });
                     saldoZaMaWyrowBZ -= (decimal) rec.Cost.Value;
