@@ -45,9 +45,9 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
 		/// </summary>
 		private List<RMK_BillingPlanInstallmentAdditionalAccountDbo> MapToAdditionalAccountsDbos(BillingPlan.SimpleBillingPlanSnapshot billingPlanSnapshot)
 		{
-			List<RMK_BillingPlanInstallmentAdditionalAccountDbo> additionalAcoutsForBillingPlanWithDocument = new List<RMK_BillingPlanInstallmentAdditionalAccountDbo>();
-			List<RMK_BillingPlanInstallmentAdditionalAccountDbo> additionalAcoutsForBillingPlanWithoutDocumentAutomatic = new List<RMK_BillingPlanInstallmentAdditionalAccountDbo>();
-			List<RMK_BillingPlanInstallmentAdditionalAccountDbo> additionalAcoutsForBillingPlanWithoutDocumentOnDemand = new List<RMK_BillingPlanInstallmentAdditionalAccountDbo>();
+			List<RMK_BillingPlanInstallmentAdditionalAccountDbo> additionalAccountDbos = new List<RMK_BillingPlanInstallmentAdditionalAccountDbo>();
+			List<RMK_BillingPlanInstallmentAdditionalAccountDbo> automaticDbos = new List<RMK_BillingPlanInstallmentAdditionalAccountDbo>();
+			List<RMK_BillingPlanInstallmentAdditionalAccountDbo> onDemandDbos = new List<RMK_BillingPlanInstallmentAdditionalAccountDbo>();
 
 			var isEmptyBillingPlanCreationDocument = billingPlanSnapshot.BillingPlanCreationDocument.IsEmptyCreationDocument;
 			var billingPlanId = billingPlanSnapshot.BillingPlanBillingPlanId.Id;
@@ -84,7 +84,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
 						DivisionSide = automaticAdditionalAccount.DivisionSide,
 						InstallmentAdditionalAccountType = InstallmentAdditionalAccountType.Automatic
 					};
-					additionalAcoutsForBillingPlanWithoutDocumentAutomatic.Add(automaticDbo);
+					automaticDbos.Add(automaticDbo);
 				}
 
 				foreach (var onDemandAdditionalAccount in period.OnDemandAdditionalAccounts)
@@ -110,14 +110,14 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
 						DivisionSide = onDemandAdditionalAccount.DivisionSide,
 						InstallmentAdditionalAccountType = InstallmentAdditionalAccountType.OnDemand
 					};
-					additionalAcoutsForBillingPlanWithoutDocumentOnDemand.Add(onDemandDbo);
+					onDemandDbos.Add(onDemandDbo);
 				}
 			}
 
-			additionalAcoutsForBillingPlanWithDocument.AddRange(additionalAcoutsForBillingPlanWithoutDocumentAutomatic);
-			additionalAcoutsForBillingPlanWithDocument.AddRange(additionalAcoutsForBillingPlanWithoutDocumentOnDemand);
+			additionalAccountDbos.AddRange(automaticDbos);
+			additionalAccountDbos.AddRange(onDemandDbos);
 
-			return additionalAcoutsForBillingPlanWithDocument;
+			return additionalAccountDbos;
 		}
 
 		private void Create<T>(BillingPlan.SimpleBillingPlanSnapshot billingPlanSnapshot,
