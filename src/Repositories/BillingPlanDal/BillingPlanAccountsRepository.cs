@@ -29,8 +29,8 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
                 string syntAccount = "";
                 string pattern = "";
                 //dodaje na koncu -, w przypadku wpisania pelnego nr konta, by nie wpadlo w pattern ( dla konta 201-2-28-100-00 sprawdzane byly by konta 201-2-28-100-000 )
-                var arrayAccounts = number.Split('-');
-                foreach (var a in arrayAccounts)
+                var segments = number.Split('-');
+                foreach (var a in segments)
                 {
                     if (pattern == "")
                     {
@@ -150,8 +150,8 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
                     
                     string pattern = "";
                     //dodaje na koncu -, w przypadku wpisania pelnego nr konta, by nie wpadlo w pattern ( dla konta 201-2-28-100-00 sprawdzane byly by konta 201-2-28-100-000 )
-                    var arrayAccounts = number.Split('-');
-                    foreach (var a in arrayAccounts)
+                    var segments = number.Split('-');
+                    foreach (var a in segments)
                     {
                         if (pattern == "")
                         {
