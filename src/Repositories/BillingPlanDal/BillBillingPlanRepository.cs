@@ -155,9 +155,9 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
                             // position. The entities are read with AsNoTracking, so this overwrite
                             // is never saved back.
                             var additionalSaldoDescr = first.tresc;
-                            foreach (var key in additional)
+                            foreach (var additionalAccount in additional)
                             {
-                                key.Description = additionalSaldoDescr;
+                                additionalAccount.Description = additionalSaldoDescr;
                             }
 
                             additionalAccountsForBilling.AddRange(additional);
@@ -258,9 +258,9 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
                             additionalAccountsForBilling.AddRange(additional);
 
                             var additionalSaldoDescr = first.tresc;
-                            foreach (var key in additional)
+                            foreach (var additionalAccount in additional)
                             {
-                                key.Description = additionalSaldoDescr;
+                                additionalAccount.Description = additionalSaldoDescr;
                             }
 
                             var hasAdditionalAutomaticRecords = HasAdditionalAutomaticRecords(additional);
