@@ -568,7 +568,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
         {
             dok.Zapis.Insert();
 
-            dok.Zapis[@"strona"] = 0;
+            dok.Zapis[@"strona"] = Consts.DueSide;
             dok.Zapis[@"pozycja"] = pozycja;
             dok.Zapis[@"rozbicie"] = 0;
 
@@ -618,7 +618,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories.BillingPlanDal
             }
 
             dok.Zapis.Insert();
-            dok.Zapis[@"strona"] = 1;
+            dok.Zapis[@"strona"] = Consts.HaveSide;
             dok.Zapis[@"pozycja"] = pozycja;
             dok.Zapis[@"rozbicie"] = 1;
 
