@@ -5,7 +5,6 @@ using System;
 using System.Globalization;
 using System.Text;
 using PrilaDex.App.Interfaces.DynamicDataAccess;
-using PrilaDex.Common.SQL.DAL;
 
 namespace PrilaDex.FK.Api.DAL.DbInterceptors
 {
