@@ -65,7 +65,7 @@ namespace PrilaDex.FK.Api.DAL.Helpers
                 {
                     if (i > 5)
                     {
-                        dataRow[$"position{5}"] = dataRow[$"position{5}"]?.ToString() + (accountPosition[i].Replace("*", "%").Replace("?", "_"));
+                        dataRow["position5"] = dataRow["position5"]?.ToString() + (accountPosition[i].Replace("*", "%").Replace("?", "_"));
                     }
                     else
                     {

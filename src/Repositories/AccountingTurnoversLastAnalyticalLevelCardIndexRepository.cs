@@ -123,7 +123,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
                 {
                     if (i > 5)
                     {
-                        newRow[$"position{5}"] = newRow[$"position{5}"]?.ToString() + positions[i].Replace("*", "%").Replace("?", "_");
+                        newRow["position5"] = newRow["position5"]?.ToString() + positions[i].Replace("*", "%").Replace("?", "_");
                     }
                     else
                     {
