@@ -375,7 +375,7 @@ namespace PrilaDex.FK.Api.DAL.Helpers
 					return (expression, null);
 				}
 
-				return (expression: expression, val: value);
+				return (expression, value);
 			}
 
 			/// <summary>
