@@ -13,7 +13,7 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 	public class AccountsMarkersExtRepository : IAccountsMarkersExtRepository
 	{
 		public List<AccountMarkersExtDTO> SaveAccountsMarkers(
-			List<(int Item1, string Item2)> accountsIds, 
+			List<(int AccountId, string Account)> accountsIds, 
 			short yearId, 
 			string markerKR1, 
 			string markerKR2)
@@ -41,8 +41,8 @@ namespace PrilaDex.FK.Api.DAL.Repositories
 					// fiscal year only.
 					dt.Rows.Add(
 						yearId,
-						d.Item1,
-						d.Item2);
+						d.AccountId,
+						d.Account);
 			}
 
 			SqlParameter accountsTableType = new SqlParameter("@Accounts", SqlDbType.Structured);

@@ -8,7 +8,7 @@ namespace PrilaDex.FK.Api.Interfaces.Repositories
     /// </summary>
     public interface IAccountsMarkersExtRepository
     {
-        List<AccountMarkersExtDTO> SaveAccountsMarkers(List<(int Item1, string Item2)> accountsIds, short yearId, string markerKR1, string markerKR2);
+        List<AccountMarkersExtDTO> SaveAccountsMarkers(List<(int AccountId, string Account)> accountsIds, short yearId, string markerKR1, string markerKR2);
 
         List<AccountingModelAccountMarkersDTO> GetOverriddenAccountsMarkersKRForAccountingModelExport(int sourceYearId);
     }
