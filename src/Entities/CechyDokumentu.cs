@@ -8,8 +8,8 @@ using System.Data.Entity.Spatial;
 namespace PrilaDex.FK.Api.DAL.Entities
 {
     /// <summary>
-    /// Document feature value. Only Ojciec is marked [Key], so EF treats it alone as the identity
-    /// even though RokId, Rodzaj and Typ are present.
+    /// Document feature value. Only Ojciec is marked [Key], but DocumentFeaturesMap keys the table on
+    /// RokId, Rodzaj, Typ and Ojciec, and EF takes the map's key over the attribute.
     /// </summary>
     public class CechyDokumentu
     {

@@ -18,8 +18,8 @@ namespace PrilaDex.FK.Api.DAL.Entities
         public Int16 RokId { get; set; }
         public byte Zrodlo { get; set; }
         /// <summary>
-        /// Id together with RokId and Zrodlo identifies the row in practice. No key attribute is
-        /// shown.
+        /// Id together with RokId and Zrodlo identifies the row in practice. DocumentsMap keys
+        /// the table on Id and RokId.
         /// </summary>
         public Int32 Id { get; set; }
         public string Skrot { get; set; }
