@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Entity.Core.Objects;
-using System.Data.SqlClient;
 using System.Linq;
 using PrilaDex.App.Interfaces;
 using PrilaDex.FK.Api.Interfaces;
@@ -93,14 +92,11 @@ namespace PrilaDex.FK.Api.DAL.Helpers
                 tableValuedParameters.AcceptChanges();
             }
 
-            // The account table goes first, as for the turnovers card index; periodTo is the last
-            // day of PeriodTo's month, as in the rows, so 2023-02-10 gives 2023-02-28.
+            // The nine arguments of the summary SQL, in its order; the accounts reach the view by
+            // uniqueId. periodTo is the last day of PeriodTo's month, as in the rows, so 2023-02-10
+            // gives 2023-02-28.
             this.parameters = new object[]
             {
-                new SqlParameter()
-                {
-                  SqlDbType = SqlDbType.Structured, Direction = ParameterDirection.Input, ParameterName = "params", TypeName = "[FK].[AccountingTurnoversViewParametersType]", Value = tableValuedParameters
-                },
                 new ObjectParameter("kind", accountingTurnoversLastAnalyticalLevelParameters.Kind.Value),
                 new ObjectParameter("periodFrom", accountingTurnoversLastAnalyticalLevelParameters.PeriodFrom.Value.ToString("yyyy-MM-dd")),
                 new ObjectParameter("periodTo", accountingTurnoversLastAnalyticalLevelParameters.PeriodTo.Value.AddDays(1 - accountingTurnoversLastAnalyticalLevelParameters.PeriodTo.Value.Day).AddMonths(1).AddDays(-1).ToString("yyyy-MM-dd")),

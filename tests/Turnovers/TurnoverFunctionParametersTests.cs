@@ -35,7 +35,7 @@ namespace PrilaDex.FK.Api.DAL.Tests.Turnovers
         }
 
         [Fact]
-        public void LastAnalyticalLevel_TheAccountTableThenOptionsForAllCurrenciesAndTheWindow()
+        public void LastAnalyticalLevel_OnlyTheNineArgumentsOfTheSummarySql_KindToTheWindow()
         {
             var p = new AccountingTurnoversLastAnalyticalLevelParameters();
             p.Account.Value = "201";
@@ -47,15 +47,11 @@ namespace PrilaDex.FK.Api.DAL.Tests.Turnovers
 
             functionParameters.Initialize(p, new Window("w9"));
 
-            var parameters = functionParameters.GetSqlFunctionParameters();
-            var table = (SqlParameter)parameters[0];
-            Assert.Equal((SqlDbType.Structured, "params"), (table.SqlDbType, table.ParameterName));
-            Assert.Equal(new object[] { "7", "201", "201", "0", "0", "0", "0", "0", "False", "2024-03-01T00:00:00Z", "2024-03-31T00:00:00Z" }, ((DataTable)table.Value).Rows[0].ItemArray);
             Assert.Equal(new (string, object)[]
             {
                 ("kind", "Wszystkie"), ("periodFrom", "2024-03-01"), ("periodTo", "2024-03-31"), ("buffer", 0), ("includeBO", 1),
                 ("yearEndTransfer", 0), ("includeOffBalanceAccounts", 0), ("currency", "Wszystkie"), ("uniqueId", "w9")
-            }, Params.NamesAndValues(parameters.Skip(1)));
+            }, Params.NamesAndValues(functionParameters.GetSqlFunctionParameters()));
         }
 
         [Fact]
